@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace Forestry
+{
+	/// <summary>
+	/// Turns off the Renderer at start, so the object is visible in the editor only.
+	/// </summary>
+	public class HideOnPlay : MonoBehaviour
+	{
+
+	# region Properties:
+		
+		#endregion
+		# region Methods:
+
+		// Use this for initialization
+		void Start () {
+			this.GetComponent<Renderer>().enabled = false;
+		}
+		# endregion
+	}
+
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Telravo
+{
+    [AttributeUsage(AttributeTargets.Field)]
+        public class PrefabPreviewAttribute : Attribute
+        {
+            public PrefabPreviewAttribute()
+            {
+            }
+        }
+}

@@ -1,0 +1,32 @@
+using System;
+
+using UnityEngine;
+
+namespace Telravo
+{
+    public static class SpriteUtils
+    {
+        /// <summary>
+        /// Copies the sprite's pixels into a new texture of the sprite's size; rect values are
+        /// truncated to whole pixels.
+        /// </summary>
+        public static Texture2D CreatTextureFromSprite(Sprite sprite)
+        {
+            if(sprite == null)
+            {
+                throw new ArgumentNullException("sprite");
+            }
+
+            var newText = new Texture2D((int)sprite.rect.width, (int)sprite.rect.height);
+            var pixels = sprite.texture.GetPixels((int)sprite.textureRect.x,
+                                                  (int)sprite.textureRect.y,
+                                                  (int)sprite.textureRect.width,
+                                                  (int)sprite.textureRect.height);
+            newText.SetPixels(pixels);
+            // Apply uploads the pixels; without it the new texture would not show them.
+            newText.Apply();
+
+            return newText;
+        }
+    }
+}
