@@ -44,7 +44,7 @@ namespace Forestry
 			{
 				Time.timeScale = 1;
 			}
-			AudioUtils.PlayOneShotAudio2D(clip);
+			AudioUtils.PlayOneShotAudio2D(clip, 1f);
 			Time.timeScale = tScale;
 		}
 	}
