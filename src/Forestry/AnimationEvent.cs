@@ -28,6 +28,12 @@ namespace Forestry
 						Singleton<GlobalEventManager>.Instance.QueueEvent(new IntroEnd());
 				}
 
+				// The fade-in has covered the screen
+				void SendFadeInCompleteEvent()
+				{
+						Singleton<GlobalEventManager>.Instance.QueueEvent(new OnFadeInComplete());
+				}
+
 				public void SendGameCustomEvent (string arg)
 				{
 						Singleton<GameEventManager>.Instance.QueueEvent(new GameCustomEvent(arg, gameObject));

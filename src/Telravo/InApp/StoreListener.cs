@@ -125,6 +125,11 @@ namespace Telravo.InApp
                     Debug.Log("STORE: No products available for purchase!");
                     break;
             }
+
+            if (OnInitializedFaled != null)
+            {
+                OnInitializedFaled();
+            }
         }
 
         public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
