@@ -29,7 +29,7 @@ namespace Forestry.Tests
 		/// </summary>
 		public void Dispose()
 		{
-			Assert.Empty(EngineHost.exceptions);
+			Assert.True(EngineHost.exceptions.Count == 0, string.Join("\n", EngineHost.exceptions));
 		}
 
 		/// <summary>

@@ -1,0 +1,154 @@
+using System;
+using Forestry.Example;
+using Telravo;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Forestry.Tests
+{
+	/// <summary>
+	/// The scenes' contents beyond the start's: the persistent services, the GUI prefabs, the
+	/// additive game scene and the level scenes, as blank placeholders.
+	/// </summary>
+	public static class Game
+	{
+		static readonly Action mainMenu = Host.scenes[GlobalSettings.main_menu_level_name];
+
+		/// <summary>
+		/// A child, built out of the scene and then put under its parent.
+		/// </summary>
+		public static GameObject Child(GameObject parent, string name, params Type[] components)
+		{
+			var go = EngineHost.Prefab(name, components);
+			go.transform.SetParent(parent.transform, false);
+			return go;
+		}
+
+		static T Part<T>(GameObject parent, string name) where T : Component
+		{
+			return Child(parent, name, typeof(T)).GetComponent<T>();
+		}
+
+		static AudioClip Clip(string name)
+		{
+			return AudioClip.Create(name, 44100, 1, 44100, false);
+		}
+
+		/// <summary>
+		/// The game started to its main menu, with the persistent services of the first scene.
+		/// </summary>
+		public static GameManager Start()
+		{
+			var loader = Host.FirstScene().gameObject;
+			var audio = loader.AddComponent<AudioController>();
+			audio.mainAudioSource = loader.AddComponent<AudioSource>();
+			audio.mainAudioSource.clip = Clip("music");
+			var sounds = loader.AddComponent<GUIAudioController>();
+			sounds.clickAudioClip = Clip("click");
+			sounds.levelDownAudioClipStart = Clip("level_down");
+			sounds.screenshotAudioClip = Clip("screenshot");
+			var localization = loader.AddComponent<LocalizationManager>();
+			localization.defaultLocation = SystemLanguage.English;
+			localization.locations = new System.Collections.Generic.List<SystemLanguage> { SystemLanguage.English, SystemLanguage.Russian };
+			new GameObject("Touch", typeof(TouchController)).transform.SetParent(loader.transform);
+			Host.scenes[GlobalSettings.main_menu_level_name] = mainMenu + Menus;
+			Host.scenes[GlobalSettings.appitive_game_level_name] = GameScene;
+			Host.Run(6f);
+			return GameManager.Instance;
+		}
+
+		/// <summary>
+		/// A level scene: LevelController and what fill puts in.
+		/// </summary>
+		public static void Scene(string level, Action fill = null, bool map = false)
+		{
+			Host.scenes[level] = () =>
+			{
+				new GameObject("LevelController").AddComponent<LevelController>().mapGui = map;
+				fill?.Invoke();
+			};
+		}
+
+		public static void Play(string level, Action fill = null)
+		{
+			Scene(level, fill);
+			GameManager.Instance.StartLevel(level);
+			Host.Run(2f);
+		}
+
+		/// <summary>
+		/// Answers the parental check as a parent would.
+		/// </summary>
+		public static void Answer(ChildCheck check, bool right = true)
+		{
+			var digits = check.question.text.Split('+');
+			int sum = int.Parse(digits[0]) + int.Parse(digits[1]) + (right ? 0 : 1);
+			foreach (var c in sum.ToString())
+			{
+				check.CalkButton(c.ToString());
+			}
+			Host.Run(0.6f);
+		}
+
+		/// <summary>
+		/// The GUI prefabs that every GUI canvas holds.
+		/// </summary>
+		static void Menus()
+		{
+			var gui = Host.Gui();
+			gui.childCheckPrefab = EngineHost.Prefab("ChildCheck", typeof(ChildCheck)).GetComponent<ChildCheck>();
+			gui.childCheckPrefab.question = Part<Text>(gui.childCheckPrefab.gameObject, "Question");
+			gui.childCheckPrefab.stars = Part<Text>(gui.childCheckPrefab.gameObject, "Stars");
+			var about = EngineHost.Prefab("About", typeof(AboutController));
+			about.GetComponent<AboutController>().versionText = Part<Text>(about, "Version");
+			gui.aboutPrefab = about;
+			var languages = EngineHost.Prefab("Languages", typeof(LanguageMenuGUIController));
+			foreach (var language in new[] { SystemLanguage.English, SystemLanguage.Russian })
+			{
+				var panel = Part<LanguageCheckPanel>(languages, language.ToString());
+				panel.language = language;
+				panel.check = Child(panel.gameObject, "Check");
+			}
+			gui.localizationPrefab = languages;
+			var more = EngineHost.Prefab("MoreAnimals", typeof(MoreAnimalsGUIController));
+			var shop = more.GetComponent<MoreAnimalsGUIController>();
+			shop.buttons = Child(more, "Buttons", typeof(Button));
+			shop.success = Child(more, "Success");
+			shop.restoreButton = Child(more, "Restore", typeof(Button));
+			shop.price = Part<Text>(more, "Price");
+			gui.moreAnimalsPrefab = more;
+			gui.starsMenuPrefab = EngineHost.Prefab("RateUp", typeof(RateUpController));
+			gui.mExit = EngineHost.Prefab("Exit", typeof(ExitGameController));
+			gui.mNoInternet = EngineHost.Prefab("NoInternet", typeof(DialogWindowsController));
+			gui.waiterPrefab = EngineHost.Prefab("Waiter");
+			gui.waiterFullscreenPrefab = EngineHost.Prefab("WaiterFullscreen");
+		}
+
+		/// <summary>
+		/// The additive scene of every level: the in-game GUI, the effects and the exit.
+		/// </summary>
+		static void GameScene()
+		{
+			Menus();
+			var gui = Host.Gui();
+			var game = EngineHost.Prefab("GameGUI", typeof(GameGUIController));
+			var controls = game.GetComponent<GameGUIController>();
+			controls.muteToggle = Part<Toggle>(game, "Mute");
+			controls.pausePanel = Child(game, "Pause");
+			controls.continueButtons = Child(game, "Continue", typeof(Button));
+			controls.raycastBlock = Child(game, "RaycastBlock");
+			gui.gameGuiPrefab = game;
+			gui.mapGuiPrefab = EngineHost.Prefab("MapGUI");
+			var levelDown = EngineHost.Prefab("LevelDown", typeof(LevelDownController), typeof(AnimationEvent));
+			levelDown.GetComponent<LevelDownController>().levelDownGraphics = Part<Animator>(levelDown, "Graphics");
+			gui.levelDownPrefab = levelDown;
+			gui.endGamePrefab = EngineHost.Prefab("EndGame", typeof(EndGameGUIController));
+			gui.endFreeGamePrefab = EngineHost.Prefab("EndFreeGame", typeof(EndGameGUIController));
+			var share = EngineHost.Prefab("ShareScreenShot", typeof(ShareScreenShotGui));
+			share.GetComponent<ShareScreenShotGui>().scrennContent = Part<Image>(share, "Content");
+			gui.shareScreenShotPrefab = share;
+			new GameObject("FX").AddComponent<FXController>().completeFxPrefab = EngineHost.Prefab("CompleteFx", typeof(ParticleSystem));
+			new GameObject("Exit", typeof(ExitScene));
+		}
+	}
+}
