@@ -19,6 +19,9 @@ namespace UnityEngine
 		public static readonly List<Exception> exceptions = new List<Exception>();
 		public static bool echo = true;
 
+		// Placeholder art by Resources path, as the project's asset folders would hold it.
+		public static readonly Dictionary<string, Object[]> resources = new Dictionary<string, Object[]>();
+
 		public static void Step(float deltaTime = 1f / 60f) { Engine.Frame(deltaTime); }
 
 		public static void Run(float seconds, float deltaTime = 1f / 60f)
@@ -77,9 +80,13 @@ namespace UnityEngine
 		// Destroys every object and clears time, input, scenes, logs and the saved-prefs cache.
 		public static void Reset()
 		{
-			foreach (var go in Engine.objects.Where(g => g.transform.parent == null).ToArray())
+			// Scripts may make new objects while they are torn down; those go too.
+			for (int pass = 0; pass < 10 && Engine.objects.Count > 0; pass++)
 			{
-				Engine.DestroyNow(go);
+				foreach (var go in Engine.objects.Where(g => g.transform.parent == null).ToArray())
+				{
+					Engine.DestroyNow(go);
+				}
 			}
 			Engine.objects.Clear();
 			Engine.coroutines.Clear();
@@ -92,6 +99,7 @@ namespace UnityEngine
 			PlayerPrefs.Reset();
 			log.Clear();
 			exceptions.Clear();
+			resources.Clear();
 		}
 	}
 

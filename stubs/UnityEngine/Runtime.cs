@@ -241,8 +241,8 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		// Text files under the build's Resources folder; art and sound have no files here and
-		// load as blank placeholders named after the path.
+		// Text files under the build's Resources folder; art and sound have no files here: what
+		// the host placed in EngineHost.resources, else a blank placeholder named after the path.
 		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
@@ -250,6 +250,11 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type type)
 		{
+			Object[] placed;
+			if (EngineHost.resources.TryGetValue(path, out placed))
+			{
+				return placed.FirstOrDefault(type.IsInstanceOfType);
+			}
 			if (type == typeof(TextAsset))
 			{
 				var file = new[] { ".json", ".txt", ".bytes", ".xml" }.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(File.Exists);
@@ -269,6 +274,11 @@ namespace UnityEngine
 
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
+			Object[] placed;
+			if (EngineHost.resources.TryGetValue(path, out placed))
+			{
+				return placed.OfType<T>().ToArray();
+			}
 			var one = Load<T>(path);
 			return one == null ? new T[0] : new[] { one };
 		}
