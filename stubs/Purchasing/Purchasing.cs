@@ -1,7 +1,8 @@
 // Stand-in for the billing SDK (UnityEngine.Purchasing, Unity IAP) and the store behind it. It
 // answers unpaid: the store initializes with the configured products, each with a price and none
 // with a receipt; a purchase fails; the Apple restore succeeds with what was bought. Only a test's
-// own call to StoreStandIn.Purchase makes a purchase succeed.
+// own call to StoreStandIn.Purchase makes a purchase succeed; the player's account keeps it over
+// a reinstall. A test may also set StoreStandIn.offline: the store can't be reached.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -127,9 +128,9 @@ namespace UnityEngine.Purchasing
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			StoreStandIn.current = new StoreStandIn(listener, builder);
-			if (builder.products.Count == 0)
+			if (StoreStandIn.offline || builder.products.Count == 0)
 			{
-				listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
+				listener.OnInitializeFailed(StoreStandIn.offline ? InitializationFailureReason.PurchasingUnavailable : InitializationFailureReason.NoProductsAvailable);
 				return;
 			}
 			listener.OnInitialized(StoreStandIn.current, StoreStandIn.current);
@@ -140,6 +141,8 @@ namespace UnityEngine.Purchasing
 	public class StoreStandIn : IStoreController, IExtensionProvider, IAppleExtensions
 	{
 		public static StoreStandIn current { get; internal set; }
+		public static bool offline;
+		static readonly HashSet<string> owned = new HashSet<string>();
 
 		readonly IStoreListener listener;
 		readonly ProductCollection collection = new ProductCollection();
@@ -150,13 +153,32 @@ namespace UnityEngine.Purchasing
 			this.listener = listener;
 			foreach (var d in builder.products)
 			{
-				collection.list.Add(new Product
+				var product = new Product
 				{
 					definition = d,
 					metadata = new ProductMetadata("$2.99", d.id, d.id, "USD", 2.99m),
 					availableToPurchase = true
-				});
+				};
+				collection.list.Add(product);
+				if (owned.Contains(d.id))
+				{
+					Receipt(product);
+				}
 			}
+		}
+
+		void Receipt(Product product)
+		{
+			product.transactionID = "test-" + (++transactions);
+			product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\"}";
+		}
+
+		// A new player: nothing bought, the store reachable.
+		public static void Reset()
+		{
+			owned.Clear();
+			offline = false;
+			current = null;
 		}
 
 		public ProductCollection products { get { return collection; } }
@@ -172,8 +194,8 @@ namespace UnityEngine.Purchasing
 		public void Purchase(string productId)
 		{
 			var product = collection.WithID(productId);
-			product.transactionID = "test-" + (++transactions);
-			product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\"}";
+			owned.Add(productId);
+			Receipt(product);
 			listener.ProcessPurchase(new PurchaseEventArgs(product));
 		}
 

@@ -69,9 +69,9 @@ namespace Forestry.Tests
 			};
 		}
 
-		public static void Play(string level, Action fill = null)
+		public static void Play(string level, Action fill = null, bool map = false)
 		{
-			Scene(level, fill);
+			Scene(level, fill, map);
 			GameManager.Instance.StartLevel(level);
 			Host.Run(2f);
 		}
