@@ -38,6 +38,7 @@ namespace Forestry.Scenes
 				{
 					sorting.SortingOverride( "s4", true );
 					firstSorting = true;
+					zdepth = true;
 				}else if( !zdepth ){
 					sorting.SortingOverride( "s4", true );
 					zdepth = true;

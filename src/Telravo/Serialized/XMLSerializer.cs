@@ -44,8 +44,8 @@ namespace Telravo.Serialized
                 XmlResolver = null
             };
 
-            using (MemoryStream memStream = new MemoryStream(StringToUTF8ByteArray(xmlString)))
-            using (XmlReader reader = XmlReader.Create(memStream, readerSettings))
+            // Read as text: the declaration SerializeToXML writes says utf-16, which UTF-8 bytes fail.
+            using (XmlReader reader = XmlReader.Create(new StringReader(xmlString), readerSettings))
             {
                 return ser.Deserialize(reader) as T;
             }
