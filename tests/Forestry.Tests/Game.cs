@@ -131,7 +131,7 @@ namespace Forestry.Tests
 		{
 			Menus();
 			var gui = Host.Gui();
-			var game = EngineHost.Prefab("GameGUI", typeof(GameGUIController));
+			var game = EngineHost.Prefab("GameGUI", typeof(GameGUIController), typeof(Animator));
 			var controls = game.GetComponent<GameGUIController>();
 			controls.muteToggle = Part<Toggle>(game, "Mute");
 			controls.pausePanel = Child(game, "Pause");
