@@ -32,12 +32,12 @@ namespace Forestry.Scenes
 			GetComponent<Renderer> ().enabled = false;
 		}
 
-		void Destroy()
+		void OnDestroy()
 		{
 			if (drEvent != null)
 			{
 				drEvent.DragStay -= OnDragStay;
-				drEvent.DragStart -= OnDragStartFinish;
+				drEvent.DragStartFinish -= OnDragStartFinish;
 			}
 		}
 	}
