@@ -145,9 +145,9 @@ namespace Forestry.Scenes
         }
 
         /// <summary>
-        /// 3D trigger callback; it never fires from FishCollider's 2D events.
+        /// 2D trigger callback, as FishCollider gets: the hoop catches the fish.
         /// </summary>
-        void OnTriggerEnter(Collider coll)
+        void OnTriggerEnter2D(Collider2D coll)
         {
             if (coll.name == "hoopCollider")
             {
@@ -155,7 +155,7 @@ namespace Forestry.Scenes
                 // The fish is hidden and no longer collides, so Action2Start runs only once per
                 // fish.
                 objCrt.ShowHideThisAndChild(0);
-                GetComponent<Collider>().enabled = false;
+                GetComponent<Collider2D>().enabled = false;
             }
         }
 

@@ -50,13 +50,13 @@ namespace Forestry.Scenes
 			// again on every frame.
 			if (CaterllarDrag.currentDragCat.color == NightForestController.currentColor)
 			{
-				if (!animator.GetCurrentAnimatorStateInfo(0).IsName("Hedgehog_Idle_1") ||
+				if (!animator.GetCurrentAnimatorStateInfo(0).IsName("Hedgehog_Idle_1") &&
 				    !animator.GetCurrentAnimatorStateInfo(0).IsName("Hedgehog_Idle_2"))
 				{
 					animator.SetTrigger("End");
 				}
 			} else {
-				if (!animator.GetCurrentAnimatorStateInfo(0).IsName("Hedgehog_Idle_1") ||
+				if (!animator.GetCurrentAnimatorStateInfo(0).IsName("Hedgehog_Idle_1") &&
 				    !animator.GetCurrentAnimatorStateInfo(0).IsName("Hedgehog_Idle_2")) {
 					animator.ResetTrigger("End");
 				}
