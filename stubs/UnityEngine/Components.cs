@@ -12,10 +12,8 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
@@ -48,7 +46,6 @@ namespace UnityEngine
 			return new Vector3(((p.x - c.x) / (orthographicSize * aspect) + 1) / 2 * pixelWidth, ((p.y - c.y) / orthographicSize + 1) / 2 * pixelHeight, p.z - c.z);
 		}
 
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * pixelWidth, p.y * pixelHeight, p.z)); }
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), Vector3.forward); }
 	}
 
@@ -64,7 +61,6 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = -1;
 
 		// A point query: the engine's 2D ray along the view axis hits what lies under the point.
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
@@ -118,14 +114,9 @@ namespace UnityEngine
 		public bool isTrigger;
 	}
 
-	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-
 	public class Rigidbody2D : Component
 	{
-		public float gravityScale = 1;
 		public bool isKinematic;
-		public RigidbodyType2D bodyType;
-		public Vector2 velocity;
 	}
 
 	public class Material : Object
@@ -139,7 +130,6 @@ namespace UnityEngine
 		public Material material = new Material();
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class SpriteRenderer : Renderer
@@ -203,16 +193,13 @@ namespace UnityEngine
 		readonly Dictionary<int, string> states = new Dictionary<int, string>();
 		readonly Dictionary<int, float> stateTimes = new Dictionary<int, float>();
 		public float speed = 1;
-		public bool applyRootMotion;
 
 		public void SetTrigger(string name) { parameters[name] = true; }
 		public void ResetTrigger(string name) { parameters[name] = false; }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
 		public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0; }
-		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0)
 		{
@@ -264,26 +251,19 @@ namespace UnityEngine
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void UnPause() { isPlaying = clip != null; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
 	}
 
 	public class AudioListener : Behaviour { }
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta = new Vector2(100, 100);
-		public Vector2 anchoredPosition;
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
 	}
 
 	[RequireComponent(typeof(RectTransform))]
 	public class Canvas : Behaviour
 	{
 		public Camera worldCamera;
-		public RenderMode renderMode;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
 	}
@@ -293,14 +273,7 @@ namespace UnityEngine.Audio
 {
 	public class AudioMixer : Object
 	{
-		public AudioMixerSnapshot[] lastSnapshots { get; private set; }
-		public float[] lastWeights { get; private set; }
-
-		public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach)
-		{
-			lastSnapshots = snapshots;
-			lastWeights = weights;
-		}
+		public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach) { }
 	}
 
 	public class AudioMixerGroup : Object
@@ -311,6 +284,5 @@ namespace UnityEngine.Audio
 	public class AudioMixerSnapshot : Object
 	{
 		public AudioMixer audioMixer;
-		public void TransitionTo(float timeToReach) { audioMixer?.TransitionToSnapshots(new[] { this }, new[] { 1f }, timeToReach); }
 	}
 }

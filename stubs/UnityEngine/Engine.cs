@@ -675,27 +675,19 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1 : 0; } }
-		public bool allowSceneActivation = true;
 	}
 
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledTime { get { return realtimeSinceStartup; } }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1;
-		public static float fixedDeltaTime = 0.02f;
-		internal static float levelLoadTime;
 
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			realtimeSinceStartup += dt;
@@ -703,7 +695,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = levelLoadTime = 0;
+			deltaTime = time = realtimeSinceStartup = 0;
 			frameCount = 0;
 			timeScale = 1;
 		}
@@ -719,14 +711,6 @@ namespace UnityEngine.SceneManagement
 		internal int handle;
 		public string name { get; internal set; }
 		public int buildIndex { get; internal set; }
-		public bool isLoaded { get { return handle != 0; } }
-		public bool IsValid() { return handle != 0; }
-
-		public GameObject[] GetRootGameObjects()
-		{
-			var self = this;
-			return Engine.objects.Where(g => g.transform.parent == null && !g.isPrefab && g.scene == self).ToArray();
-		}
 
 		public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
 		public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
@@ -764,7 +748,6 @@ namespace UnityEngine.SceneManagement
 			return op;
 		}
 
-		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { LoadSceneAsync(sceneName, mode); }
 
 		internal static void ProcessLoads()
 		{
@@ -782,7 +765,6 @@ namespace UnityEngine.SceneManagement
 						Engine.DestroyNow(go);
 					}
 					active = scene;
-					Time.levelLoadTime = Time.time;
 				}
 				Debug.Log("Scene loaded: " + scene.name + (mode == LoadSceneMode.Additive ? " (additive)" : string.Empty));
 				loading = scene;

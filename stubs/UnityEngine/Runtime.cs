@@ -32,7 +32,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 
 		public static void LogException(Exception e)
 		{
@@ -42,7 +41,6 @@ namespace UnityEngine
 
 		// The editor's pause button: nothing to pause here.
 		public static void Break() { Write(string.Empty, "Debug.Break"); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0) { }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -62,7 +60,6 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static int targetFrameRate = -1;
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "forestry-data");
 
 		// Nothing is opened or closed here: the request is logged.
@@ -91,7 +88,6 @@ namespace UnityEngine
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319 }
@@ -106,9 +102,6 @@ namespace UnityEngine
 		public static Touch[] touches { get { return touchList.ToArray(); } }
 		public static Vector3 mousePosition { get; internal set; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && touchList.Any(t => t.phase == TouchPhase.Began); }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && touchList.Any(t => t.phase == TouchPhase.Ended); }
-		public static bool GetMouseButton(int button) { return button == 0 && touchList.Any(t => t.phase != TouchPhase.Ended); }
 	}
 
 	public static class PlayerPrefs
@@ -147,7 +140,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue, JsonValueKind.String); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 
 		public static void Save()
 		{
@@ -305,8 +297,6 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
 
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{

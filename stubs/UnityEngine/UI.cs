@@ -17,7 +17,6 @@ namespace UnityEngine.Events
 		protected readonly List<TAction> listeners = new List<TAction>();
 		public void AddListener(TAction call) { listeners.Add(call); }
 		public void RemoveListener(TAction call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 	}
 
 	public class UnityEvent : UnityEventBase<UnityAction>
@@ -52,20 +51,17 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 	}
 
 	public class Text : Graphic
 	{
 		public string text = string.Empty;
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1;
 
 		public void SetNativeSize()
 		{
