@@ -8,36 +8,9 @@ namespace Forestry.Tests
 {
 	public class BeaverLevelTests : HostTest
 	{
-		static GameObject Obj(string name, float x, float y, params Type[] components)
-		{
-			var go = new GameObject(name, components);
-			go.transform.position = new Vector3(x, y, 0);
-			return go;
-		}
-
-		static void Hints()
-		{
-			var help = new GameObject("Help", typeof(Help), typeof(DragEvent)).GetComponent<Help>();
-			help.helpPrefab = EngineHost.Prefab("Bubble");
-			help.targetTransform = help.transform;
-			help.context = new Help.HelpContext[0];
-		}
-
-		static void Clip(Component target, string name)
-		{
-			target.SendMessage("SetAnimationEvent", name);
-		}
-
 		static Animator Part(string name)
 		{
-			return Obj(name, 0, -4, typeof(Animator)).GetComponent<Animator>();
-		}
-
-		static void End(Component clipOwner, string level)
-		{
-			clipOwner.SendMessage("CallExitScene");
-			Host.Run(2.1f);
-			Assert.True(GameManager.Instance.CheckLevelIsComplete(level));
+			return Game.Put(name, 0, -4, typeof(Animator)).GetComponent<Animator>();
 		}
 
 		[Fact]
@@ -50,26 +23,26 @@ namespace Forestry.Tests
 			Transform dam = null;
 			Game.Play("barrage", () =>
 			{
-				Hints();
-				beaver = Obj("Beaver", -6, -3, typeof(Animator), typeof(TouchDispatcher), typeof(ObjectController), typeof(BoxCollider2D), typeof(BeaverBarrageController)).GetComponent<BeaverBarrageController>();
-				beaver.collider2 = Obj("Trunk", -6, 0, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
+				Game.Hints().gameObject.AddComponent<DragEvent>();
+				beaver = Game.Put("Beaver", -6, -3, typeof(Animator), typeof(TouchDispatcher), typeof(ObjectController), typeof(BoxCollider2D), typeof(BeaverBarrageController)).GetComponent<BeaverBarrageController>();
+				beaver.collider2 = Game.Put("Trunk", -6, 0, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
 				beaver.s1 = Part("s1");
 				beaver.s2 = Part("s2");
 				beaver.s3 = Part("s3");
 				beaver.end = Part("End");
-				tree = Obj("Tree", 0, 0, typeof(Animator), typeof(ObjectController), typeof(TreeController)).GetComponent<TreeController>();
+				tree = Game.Put("Tree", 0, 0, typeof(Animator), typeof(ObjectController), typeof(TreeController)).GetComponent<TreeController>();
 				beaver.treeAnimator = tree.GetComponent<Animator>();
-				dam = Obj("DamCollider", 6, -3, typeof(BoxCollider2D)).transform;
+				dam = Game.Put("DamCollider", 6, -3, typeof(BoxCollider2D)).transform;
 				dam.gameObject.layer = 9;
-				Obj("Barrage", 6, -3, typeof(BarrageController)).GetComponent<BarrageController>().completeTarget = dam;
+				Game.Put("Barrage", 6, -3, typeof(BarrageController)).GetComponent<BarrageController>().completeTarget = dam;
 				for (int i = 1; i <= 6; i++)
 				{
-					branches[i] = Obj("branch_" + i, i - 4, 3, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(TouchDispatcher), typeof(BranchController), typeof(BranchSortingEnd)).GetComponent<BranchController>();
+					branches[i] = Game.Put("branch_" + i, i - 4, 3, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(TouchDispatcher), typeof(BranchController), typeof(BranchSortingEnd)).GetComponent<BranchController>();
 					branches[i].walk = i < 4 ? "Walk1" : "Walk2";
 					branches[i].cutBranchParametr = "Cut" + i;
 					branches[i].animationCutParameter = "Break" + i;
 					branches[i].animationShakeParametr = "Shake" + i;
-					branches[i].endPos = Obj("Place" + i, 6, i - 4).transform;
+					branches[i].endPos = Game.Put("Place" + i, 6, i - 4).transform;
 				}
 			});
 			var animator = beaver.GetComponent<Animator>();
@@ -80,16 +53,16 @@ namespace Forestry.Tests
 				EngineHost.Tap(beaver.transform.position);
 				EngineHost.Tap(beaver.transform.position);
 				Assert.True(animator.GetBool("Cut"));
-				Clip(beaver, "ShakeStart");
+				Game.Clip(beaver, "ShakeStart");
 				Assert.True(sliver.GetBool("Drop"));
 				Assert.True(treeAnimator.GetBool("Shake"));
-				Clip(tree, "FallStart");
+				Game.Clip(tree, "FallStart");
 				Assert.Equal(sliver == beaver.s3, treeAnimator.GetBool("Fall"));
 				Host.Run(2f);
 			}
 			Assert.Equal(0, beaver.sliverCount);
 			Assert.False(beaver.collider2.enabled);
-			Clip(tree, "EndFall");
+			Game.Clip(tree, "EndFall");
 
 			int n = 0;
 			foreach (int i in new[] { 6, 2, 3, 4, 1, 5 })
@@ -106,7 +79,7 @@ namespace Forestry.Tests
 					EngineHost.Tap(branches[1].transform.position);
 					Assert.True(animator.GetBool("No"));
 					Assert.Same(branches[2], beaver.currentBranch);
-					Clip(beaver, "NoOff");
+					Game.Clip(beaver, "NoOff");
 				}
 				EngineHost.Tap(branch.transform.position);
 				Assert.Same(branch, beaver.currentBranch);
@@ -118,11 +91,11 @@ namespace Forestry.Tests
 					EngineHost.Tap(branches[3].transform.position);
 					Assert.Same(branch, beaver.currentBranch);
 				}
-				Clip(beaver, "WalkEnd");
+				Game.Clip(beaver, "WalkEnd");
 				Assert.True(animator.GetBool(branch.cutBranchParametr));
-				Clip(beaver, "CutBranchEnd");
+				Game.Clip(beaver, "CutBranchEnd");
 				Assert.True(treeAnimator.GetBool(branch.animationCutParameter));
-				Clip(tree, "BranchCutting");
+				Game.Clip(tree, "BranchCutting");
 				EngineHost.Step();
 				var copy = GameObject.Find(go.name + "Drag");
 				Assert.False(go.GetComponent<Renderer>().enabled);
@@ -142,7 +115,7 @@ namespace Forestry.Tests
 				animator.ResetTrigger(branch.walk);
 			}
 			Assert.True(beaver.end.GetBool("End"));
-			End(beaver, "barrage");
+			Game.End("barrage", beaver.gameObject);
 		}
 
 		[Fact]
@@ -152,21 +125,21 @@ namespace Forestry.Tests
 			BarrageDenController den = null;
 			Game.Play("barrageDen", () =>
 			{
-				Hints();
+				Game.Hints().gameObject.AddComponent<DragEvent>();
 				den = new GameObject("Den", typeof(BarrageDenController)).GetComponent<BarrageDenController>();
-				den.beaver = Obj("Beaver", -3, 0, typeof(Animator), typeof(TouchDispatcher), typeof(ObjectController), typeof(BoxCollider2D), typeof(BeaverController));
-				den.vederko = Obj("Vederko", 3, 0, typeof(Animator), typeof(TouchDispatcher), typeof(ObjectController), typeof(BoxCollider2D), typeof(VederkoTouch));
-				den.gutter = Obj("Gutter", 0, 3, typeof(Animator), typeof(ObjectController));
-				den.water = Obj("Water", 0, -3, typeof(Animator), typeof(ObjectController));
+				den.beaver = Game.Put("Beaver", -3, 0, typeof(Animator), typeof(TouchDispatcher), typeof(ObjectController), typeof(BoxCollider2D), typeof(BeaverController));
+				den.vederko = Game.Put("Vederko", 3, 0, typeof(Animator), typeof(TouchDispatcher), typeof(ObjectController), typeof(BoxCollider2D), typeof(VederkoTouch));
+				den.gutter = Game.Put("Gutter", 0, 3, typeof(Animator), typeof(ObjectController));
+				den.water = Game.Put("Water", 0, -3, typeof(Animator), typeof(ObjectController));
 				den.waterBucket = Part("WaterBucket").gameObject;
-				den.waves = Obj("Waves", 0, -3);
-				den.fish_jump1 = Obj("Fish", 0, -3, typeof(Animator), typeof(ObjectController));
+				den.waves = Game.Put("Waves", 0, -3);
+				den.fish_jump1 = Game.Put("Fish", 0, -3, typeof(Animator), typeof(ObjectController));
 				den.waves.SetActive(false);
 				den.fish_jump1.SetActive(false);
 			});
 			var beaver = den.beaver.GetComponent<Animator>();
 			var bucket = den.vederko.GetComponent<Animator>();
-			Clip(den.gutter.transform, "BeaverStart");
+			Game.Clip(den.gutter.transform, "BeaverStart");
 			Assert.True(beaver.GetBool("Start"));
 			beaver.Play("Beaver_Den_idle");
 			EngineHost.Tap(den.beaver.transform.position);
@@ -182,15 +155,15 @@ namespace Forestry.Tests
 				Assert.True(bucket.GetBool("Spill"));
 				Assert.False(den.beaverIdle2);
 				bucket.ResetTrigger("Spill");
-				Clip(den.vederko.transform, "VederkoEndSpill");
+				Game.Clip(den.vederko.transform, "VederkoEndSpill");
 				Assert.True(den.gutter.GetComponent<Animator>().GetBool("Action"));
-				Clip(den.water.transform, "BeaverJoy");
+				Game.Clip(den.water.transform, "BeaverJoy");
 				Assert.True(den.waterBucket.GetComponent<Animator>().GetBool("w" + w));
 				Assert.Equal(w < 3, beaver.GetBool("Bucket1"));
 				beaver.ResetTrigger("Bucket1");
-				Clip(den.beaver.transform, "VederkoAction");
+				Game.Clip(den.beaver.transform, "VederkoAction");
 				Assert.True(bucket.GetBool("Action"));
-				Clip(den.vederko.transform, "VederkoActionEnd");
+				Game.Clip(den.vederko.transform, "VederkoActionEnd");
 				Assert.True(den.beaverIdle2);
 			}
 			// After the third fill the bucket takes no taps.
@@ -198,16 +171,16 @@ namespace Forestry.Tests
 			EngineHost.Tap(den.vederko.transform.position);
 			Assert.False(bucket.GetBool("Spill"));
 
-			Clip(den.water.transform, "WaterEnd");
+			Game.Clip(den.water.transform, "WaterEnd");
 			Assert.True(den.waves.activeSelf && den.fish_jump1.activeSelf);
 			var fish = den.fish_jump1.GetComponent<Animator>();
 			UnityEngine.Random.InitState(1);
 			for (int i = 0; i < 20 && !fish.GetBool("Jump"); i++)
 			{
-				Clip(den.fish_jump1.transform, "FishPlayJump");
+				Game.Clip(den.fish_jump1.transform, "FishPlayJump");
 			}
 			Assert.True(fish.GetBool("Jump"));
-			End(den.beaver.transform, "barrageDen");
+			Game.End("barrageDen", den.beaver.gameObject);
 		}
 	}
 }

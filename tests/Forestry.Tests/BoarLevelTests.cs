@@ -8,26 +8,6 @@ namespace Forestry.Tests
 {
 	public class BoarLevelTests : HostTest
 	{
-		static GameObject Obj(string name, float x, float y, params Type[] components)
-		{
-			var go = new GameObject(name, components);
-			go.transform.position = new Vector3(x, y, 0);
-			return go;
-		}
-
-		static void Hints()
-		{
-			var help = new GameObject("Help", typeof(Help)).GetComponent<Help>();
-			help.helpPrefab = EngineHost.Prefab("Bubble");
-			help.targetTransform = help.transform;
-			help.context = new Help.HelpContext[0];
-		}
-
-		static void Clip(Component target, string name)
-		{
-			target.SendMessage("SetAnimationEvent", name);
-		}
-
 		[Fact]
 		public void TheBoarWalksToEachTouchedRootAndEatsItJoyfulAtTheFifth()
 		{
@@ -36,12 +16,12 @@ namespace Forestry.Tests
 			var roots = new GameObject[5];
 			Game.Play("RootBoar", () =>
 			{
-				Hints();
-				boar = Obj("Boar", -5, -3, typeof(Animator), typeof(TouchDispatcher), typeof(ObjectController), typeof(BoxCollider2D), typeof(BoarRootController)).GetComponent<BoarRootController>();
+				Game.Hints();
+				boar = Game.Put("Boar", -5, -3, typeof(Animator), typeof(TouchDispatcher), typeof(ObjectController), typeof(BoxCollider2D), typeof(BoarRootController)).GetComponent<BoarRootController>();
 				new GameObject("Roots", typeof(RootBoarController)).GetComponent<RootBoarController>().boar = boar;
 				for (int i = 0; i < 5; i++)
 				{
-					roots[i] = Obj("Root" + (i + 1), 2 * i - 4, 2, typeof(TouchDispatcher), typeof(BoxCollider2D), typeof(Sorting), typeof(Root));
+					roots[i] = Game.Put("Root" + (i + 1), 2 * i - 4, 2, typeof(TouchDispatcher), typeof(BoxCollider2D), typeof(Sorting), typeof(Root));
 					roots[i].GetComponent<Root>().root = Game.Child(roots[i], "Visual", typeof(SpriteRenderer));
 				}
 				boar.roots = roots;
@@ -66,7 +46,7 @@ namespace Forestry.Tests
 					EngineHost.Tap(roots[i + 1].transform.position);
 					Assert.False(animator.GetBool("Walk" + (i + 2)));
 				}
-				Clip(boar, "DeleteRoot");
+				Game.Clip(boar, "DeleteRoot");
 				Assert.False(roots[i].GetComponent<Root>().root.activeSelf || roots[i].GetComponent<Collider2D>().enabled);
 				Assert.True(i == 4 || roots[i + 1].GetComponent<Root>().root.activeSelf);
 				Assert.Equal(i == 4, animator.GetBool("Joy"));
@@ -84,19 +64,19 @@ namespace Forestry.Tests
 			AcornSceneController scene = null;
 			Game.Play("Acorn", () =>
 			{
-				Hints();
-				var oak = Obj("Oak", 0, 3, typeof(Animator));
-				Obj("Trunk", 0, 1, typeof(TouchDispatcher), typeof(BoxCollider2D), typeof(AcornTap)).GetComponent<AcornTap>().parameter = "Tap";
+				Game.Hints();
+				var oak = Game.Put("Oak", 0, 3, typeof(Animator));
+				Game.Put("Trunk", 0, 1, typeof(TouchDispatcher), typeof(BoxCollider2D), typeof(AcornTap)).GetComponent<AcornTap>().parameter = "Tap";
 				scene = new GameObject("Scene", typeof(AcornSceneController)).GetComponent<AcornSceneController>();
-				scene.boar = Obj("Boar", -5, -3, typeof(Animator), typeof(TouchDispatcher), typeof(ObjectController), typeof(BoxCollider2D), typeof(BoarAcornController)).GetComponent<BoarAcornController>();
+				scene.boar = Game.Put("Boar", -5, -3, typeof(Animator), typeof(TouchDispatcher), typeof(ObjectController), typeof(BoxCollider2D), typeof(BoarAcornController)).GetComponent<BoarAcornController>();
 				scene.boar.oakAnimator = oak.GetComponent<Animator>();
-				scene.boar.owl = Obj("Owl", 3, 4, typeof(Animator), typeof(ClickObject)).GetComponent<ClickObject>();
-				scene.boar.frog = Obj("Frog", 5, -4, typeof(Animator), typeof(ClickObject)).GetComponent<ClickObject>();
-				scene.piglet = Obj("Piglet", 5, -2, typeof(Animator), typeof(TouchDispatcher), typeof(ObjectController), typeof(BoxCollider2D), typeof(PigletController)).GetComponent<PigletController>();
+				scene.boar.owl = Game.Put("Owl", 3, 4, typeof(Animator), typeof(ClickObject)).GetComponent<ClickObject>();
+				scene.boar.frog = Game.Put("Frog", 5, -4, typeof(Animator), typeof(ClickObject)).GetComponent<ClickObject>();
+				scene.piglet = Game.Put("Piglet", 5, -2, typeof(Animator), typeof(TouchDispatcher), typeof(ObjectController), typeof(BoxCollider2D), typeof(PigletController)).GetComponent<PigletController>();
 				scene.acorns = new AcornController[3];
 				for (int i = 0; i < 3; i++)
 				{
-					var acorn = scene.acorns[i] = Obj("Acorn" + i, 2 * i - 2, -1, typeof(Animator), typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(TouchDispatcher), typeof(ObjectController), typeof(AcornController)).GetComponent<AcornController>();
+					var acorn = scene.acorns[i] = Game.Put("Acorn" + i, 2 * i - 2, -1, typeof(Animator), typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(TouchDispatcher), typeof(ObjectController), typeof(AcornController)).GetComponent<AcornController>();
 					acorn.animator = acorn.GetComponent<Animator>();
 					acorn.oakAcorn = Game.Child(oak, "OakAcorn" + i, typeof(SpriteRenderer));
 					acorn.id = i + 1;
@@ -116,7 +96,7 @@ namespace Forestry.Tests
 				EngineHost.Tap(boar.transform.position);
 				Assert.True(boar.GetBool("Hit"));
 				boar.ResetTrigger("Hit");
-				Clip(scene.boar, "OakShake");
+				Game.Clip(scene.boar, "OakShake");
 				Assert.True(oakAnimator.GetBool("Shake"));
 				Assert.True(scene.boar.owl.GetComponent<Animator>().GetBool("Action2"));
 				Assert.True(acorn.animator.GetBool("Fall"));
@@ -128,11 +108,11 @@ namespace Forestry.Tests
 				boar.ResetTrigger("Tap");
 				EngineHost.Tap(acorn.transform.position);
 				Assert.False(piglet.GetBool("Walk" + acorn.id));
-				Clip(acorn, "EndFall");
+				Game.Clip(acorn, "EndFall");
 				EngineHost.Tap(acorn.transform.position);
 				Assert.True(piglet.GetBool("Walk" + acorn.id));
-				Clip(scene.piglet, "Eat");
-				Clip(scene.piglet, "Endwalk");
+				Game.Clip(scene.piglet, "Eat");
+				Game.Clip(scene.piglet, "Endwalk");
 				EngineHost.Step();
 				Assert.True(acorn == null);
 				Assert.Equal(i == 2, piglet.GetBool("Joy"));

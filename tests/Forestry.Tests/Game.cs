@@ -1,8 +1,10 @@
 using System;
+using System.Linq;
 using Forestry.Example;
 using Telravo;
 using UnityEngine;
 using UnityEngine.UI;
+using Xunit;
 
 namespace Forestry.Tests
 {
@@ -149,6 +151,94 @@ namespace Forestry.Tests
 			gui.shareScreenShotPrefab = share;
 			new GameObject("FX").AddComponent<FXController>().completeFxPrefab = EngineHost.Prefab("CompleteFx", typeof(ParticleSystem));
 			new GameObject("Exit", typeof(ExitScene));
+		}
+
+		// ---- the level scenes' parts
+
+		public static GameObject Put(string name, Vector3 at, params Type[] components)
+		{
+			var go = new GameObject(name, components);
+			go.transform.position = at;
+			return go;
+		}
+
+		public static GameObject Put(string name, float x, float y, params Type[] components)
+		{
+			return Put(name, new Vector3(x, y, 0), components);
+		}
+
+		/// <summary>
+		/// An animal or thing that takes taps and the clips' events.
+		/// </summary>
+		public static GameObject Actor(string name, Vector3 at, Type controller)
+		{
+			return Put(name, at, typeof(Animator), typeof(BoxCollider2D), typeof(TouchDispatcher), typeof(ObjectController), controller);
+		}
+
+		/// <summary>
+		/// The level's hints: a blank bubble and the named contexts.
+		/// </summary>
+		public static Help Hints(params string[] names)
+		{
+			var help = new GameObject("Help").AddComponent<Help>();
+			help.targetTransform = help.transform;
+			help.helpPrefab = EngineHost.Prefab("Bubble", typeof(Animator), typeof(TouchDispatcher), typeof(BubleController));
+			var bubble = help.helpPrefab.GetComponent<BubleController>();
+			bubble.touch = bubble.GetComponent<TouchDispatcher>();
+			bubble.context = bubble.transform;
+			help.context = names.Select(n => new Help.HelpContext { name = n, prefab = EngineHost.Prefab(n) }).ToArray();
+			return help;
+		}
+
+		/// <summary>
+		/// A clip's event, through the ObjectController on the clip's object.
+		/// </summary>
+		public static void Clip(GameObject go, string e)
+		{
+			go.SendMessage("SetAnimationEvent", e);
+		}
+
+		public static void Clip(Component target, string e)
+		{
+			Clip(target.gameObject, e);
+		}
+
+		/// <summary>
+		/// Whether the trigger is set; the animator's transition takes it.
+		/// </summary>
+		public static bool Fired(GameObject go, string trigger)
+		{
+			var animator = go.GetComponent<Animator>();
+			bool set = animator.GetBool(trigger);
+			animator.ResetTrigger(trigger);
+			return set;
+		}
+
+		/// <summary>
+		/// One finger: the phase at the first point, then moves through the others, a frame each.
+		/// </summary>
+		public static void Finger(TouchPhase phase, params Vector3[] points)
+		{
+			foreach (var p in points)
+			{
+				EngineHost.Touch(phase, Camera.main.WorldToScreenPoint(p));
+				EngineHost.Step();
+				phase = TouchPhase.Moved;
+			}
+		}
+
+		/// <summary>
+		/// The level's end, where the last clip (on clipOwner) calls ObjectController.CallExitScene:
+		/// the level is saved as solved.
+		/// </summary>
+		public static void End(string level, GameObject clipOwner = null)
+		{
+			if (clipOwner != null)
+			{
+				clipOwner.SendMessage("CallExitScene");
+			}
+			Host.Run(2.1f);
+			Assert.True(GameManager.Instance.CheckLevelIsComplete(level));
 		}
 	}
 }

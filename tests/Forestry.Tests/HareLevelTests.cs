@@ -9,32 +9,11 @@ namespace Forestry.Tests
 	{
 		static readonly Vector3 basket = new Vector3(7, -3, 0), can = new Vector3(7, 3, 0), away = new Vector3(1, 2, 0), coat = new Vector3(4, 0, 0);
 
-		static void Hints()
-		{
-			var help = new GameObject("Help").AddComponent<Help>();
-			help.context = new Help.HelpContext[0];
-			help.helpPrefab = EngineHost.Prefab("Bubble");
-			help.targetTransform = help.transform;
-		}
-
 		static Animator Hare()
 		{
 			var hare = new GameObject("Hare", typeof(Animator)).AddComponent<ObjectController>();
 			hare.usingStaticSetAnimatorTriger = hare.usingStaticSetAnimationBool = true;
 			return hare.GetComponent<Animator>();
-		}
-
-		/// <summary>
-		/// One finger: the phase at the first point, then moves through the others, a frame each.
-		/// </summary>
-		static void Finger(TouchPhase phase, params Vector3[] points)
-		{
-			foreach (var p in points)
-			{
-				EngineHost.Touch(phase, Camera.main.WorldToScreenPoint(p));
-				EngineHost.Step();
-				phase = TouchPhase.Moved;
-			}
 		}
 
 		static Vector3 Bed(int i)
@@ -49,7 +28,7 @@ namespace Forestry.Tests
 
 		static void CarrotScene()
 		{
-			Hints();
+			Game.Hints();
 			var controller = new GameObject("Carrots", typeof(DragEvent)).AddComponent<CarrotController>();
 			controller.hareAnimator = Hare();
 			controller.carrotStartName = "Carrot";
@@ -82,8 +61,8 @@ namespace Forestry.Tests
 		static void Pull(int i, Vector3 to)
 		{
 			Vector3 up = Bed(i) + Vector3.up * 1.2f;
-			Finger(TouchPhase.Began, Bed(i), Bed(i) + Vector3.up * 0.6f, up, up, to);
-			Finger(TouchPhase.Ended, to);
+			Game.Finger(TouchPhase.Began, Bed(i), Bed(i) + Vector3.up * 0.6f, up, up, to);
+			Game.Finger(TouchPhase.Ended, to);
 			Host.Run(0.5f);
 		}
 
@@ -113,7 +92,7 @@ namespace Forestry.Tests
 
 			var wateringCan = GameObject.Find("Can");
 			System.Action<string, int> water = (message, i) => wateringCan.SendMessage(message, GameObject.Find("Carrot" + i + "/Water").GetComponent<Collider2D>());
-			Finger(TouchPhase.Began, can, Bed(0));
+			Game.Finger(TouchPhase.Began, can, Bed(0));
 			water("OnTriggerEnter2D", 0);
 			Assert.True(wateringCan.GetComponent<Animator>().GetBool("InBool"));
 			Host.Run(1f);
@@ -126,22 +105,22 @@ namespace Forestry.Tests
 				Host.Run(2.1f);
 				water("OnTriggerExit2D", i);
 			}
-			Finger(TouchPhase.Ended, Bed(2));
+			Game.Finger(TouchPhase.Ended, Bed(2));
 			Assert.True(carrot.GetBool("Grade2"));
 			Assert.True(hare.GetBool("Correct2"));
 
-			Finger(TouchPhase.Began, Bed(1), Bed(1) + Vector3.up * 0.6f);
+			Game.Finger(TouchPhase.Began, Bed(1), Bed(1) + Vector3.up * 0.6f);
 			Assert.Equal(0.6f, GameObject.Find("Carrot1").GetComponent<Animator>().GetFloat("Drag"), 3);
-			Finger(TouchPhase.Ended, Bed(1) + Vector3.up * 0.6f);
+			Game.Finger(TouchPhase.Ended, Bed(1) + Vector3.up * 0.6f);
 			Host.Run(0.5f);
 			Assert.Equal(0, GameObject.Find("Carrot1").GetComponent<Animator>().GetFloat("Drag"));
 			Assert.Null(GameObject.Find("Carrot1").GetComponent<BranchDrag>());
 
 			var ground = GameObject.Find("Ground0").GetComponent<SpriteRenderer>();
 			Assert.False(ground.enabled);
-			Finger(TouchPhase.Began, Bed(0), Bed(0) + Vector3.up * 0.6f, Bed(0) + Vector3.up * 1.2f, away);
+			Game.Finger(TouchPhase.Began, Bed(0), Bed(0) + Vector3.up * 0.6f, Bed(0) + Vector3.up * 1.2f, away);
 			Assert.True(ground.enabled);
-			Finger(TouchPhase.Ended, away);
+			Game.Finger(TouchPhase.Ended, away);
 			Host.Run(0.5f);
 			Assert.False(ground.enabled);
 			Assert.Equal(Bed(0), carrot.transform.position);
@@ -166,7 +145,7 @@ namespace Forestry.Tests
 			var manager = Game.Start();
 			Game.Play("Furcoat", () =>
 			{
-				Hints();
+				Game.Hints();
 				var hare = Hare().gameObject.AddComponent<HareFurcoat>();
 				hare.spritesGroup = new HareFurcoat.SpriteFurGroup[7];
 				new GameObject("DamCollider", typeof(BoxCollider2D)) { layer = 9 }.transform.position = coat;

@@ -17,52 +17,6 @@ namespace Forestry.Tests
 	{
 		static readonly string[] colors = { "Red", "Green", "Blue" };
 
-		static GameObject Put(string name, Vector3 at, params Type[] components)
-		{
-			var go = new GameObject(name, components);
-			go.transform.position = at;
-			return go;
-		}
-
-		static GameObject Actor(string name, Vector3 at, Type controller)
-		{
-			return Put(name, at, typeof(Animator), typeof(BoxCollider2D), typeof(TouchDispatcher), typeof(ObjectController), controller);
-		}
-
-		// A clip's event, through the ObjectController on the clip's object.
-		static void Clip(GameObject go, string e)
-		{
-			go.SendMessage("SetAnimationEvent", e);
-		}
-
-		// Whether the trigger is set; the animator's transition takes it.
-		static bool Fired(GameObject go, string trigger)
-		{
-			var animator = go.GetComponent<Animator>();
-			bool set = animator.GetBool(trigger);
-			animator.ResetTrigger(trigger);
-			return set;
-		}
-
-		static void Hints(params string[] names)
-		{
-			var help = new GameObject("Help").AddComponent<Help>();
-			help.targetTransform = help.transform;
-			help.helpPrefab = EngineHost.Prefab("Bubble", typeof(Animator), typeof(TouchDispatcher), typeof(BubleController));
-			var bubble = help.helpPrefab.GetComponent<BubleController>();
-			bubble.touch = bubble.GetComponent<TouchDispatcher>();
-			bubble.context = bubble.transform;
-			help.context = names.Select(n => new Help.HelpContext { name = n, prefab = EngineHost.Prefab(n) }).ToArray();
-		}
-
-		// The last clip of the level calls ObjectController.CallExitScene.
-		static void End(GameManager manager, GameObject animal, string level)
-		{
-			animal.SendMessage("CallExitScene");
-			Host.Run(2.1f);
-			Assert.True(manager.CheckLevelIsComplete(level));
-		}
-
 		// A spawn point with a caterpillar of each colour.
 		static CaterpillerSpawn.CaterpillerSpawnPoint Point(string name, float x)
 		{
@@ -81,18 +35,18 @@ namespace Forestry.Tests
 
 		static void NightForestScene()
 		{
-			Hints(colors.Concat(new[] { "Help" }).ToArray());
+			Game.Hints(colors.Concat(new[] { "Help" }).ToArray());
 			new GameObject("Events", typeof(DragEvent), typeof(AudioClipManager));
-			Put("Ground", new Vector3(0, -3));
-			Put("Out", new Vector3(0, -4));
-			Put("MoveLeft", new Vector3(-6, -3));
-			Put("MoveRight", new Vector3(6, -3));
-			var dam = Put("DamCollider", Vector3.zero, typeof(BoxCollider2D));
+			Game.Put("Ground", new Vector3(0, -3));
+			Game.Put("Out", new Vector3(0, -4));
+			Game.Put("MoveLeft", new Vector3(-6, -3));
+			Game.Put("MoveRight", new Vector3(6, -3));
+			var dam = Game.Put("DamCollider", Vector3.zero, typeof(BoxCollider2D));
 			dam.layer = 9;
 			var spawn = new GameObject("Spawn").AddComponent<CaterpillerSpawn>();
 			spawn.endPos = dam.transform;
 			spawn.points = new[] { Point("Left", -3), Point("Right", 3) };
-			var hedgehog = Actor("Hedgehog", new Vector3(0, -2), typeof(HedgehogNForestController));
+			var hedgehog = Game.Actor("Hedgehog", new Vector3(0, -2), typeof(HedgehogNForestController));
 			hedgehog.GetComponent<Animator>().Play("Base.Hedgehog_Idle_1");
 			hedgehog.GetComponent<HedgehogNForestController>().damCollider = dam;
 			var night = new GameObject("NightForest").AddComponent<NightForestController>();
@@ -115,14 +69,14 @@ namespace Forestry.Tests
 				Assert.Equal(NightForestController.currentColor, help.currentContext);
 				var cat = Object.FindObjectsOfType<CaterllarDrag>().First(c => c.color == NightForestController.currentColor);
 				EngineHost.Drag(cat.transform.position, dam);
-				Assert.True(Fired(hedgehog, "Correct"));
+				Assert.True(Game.Fired(hedgehog, "Correct"));
 				Host.Run(0.2f);
 				Assert.True(cat == null);
-				Assert.Equal(i == 10, Fired(hedgehog, "Joy"));
+				Assert.Equal(i == 10, Game.Fired(hedgehog, "Joy"));
 			}
 			EngineHost.Tap(hedgehog.transform.position);
-			Assert.True(Fired(hedgehog, "Tap"));
-			End(manager, hedgehog, "NightForest");
+			Assert.True(Game.Fired(hedgehog, "Tap"));
+			Game.End("NightForest", hedgehog);
 		}
 
 		[Fact]
@@ -141,11 +95,11 @@ namespace Forestry.Tests
 			var place = wrong.transform.position;
 
 			EngineHost.Drag(place, dam.transform.position);
-			Assert.True(Fired(hedgehog, "Wrong"));
+			Assert.True(Game.Fired(hedgehog, "Wrong"));
 			Assert.False(dam.GetComponent<Collider2D>().enabled);
 			animator.Play("Base.Hedgehog_Wrong_Idle_1");
 			Host.Run(0.2f);
-			Assert.True(Fired(hedgehog, "End"));
+			Assert.True(Game.Fired(hedgehog, "End"));
 			animator.Play("Base.Hedgehog_Idle_1");
 			Assert.True(wrong.transform.position.y < -2);
 			Host.Run(8f);
@@ -155,22 +109,22 @@ namespace Forestry.Tests
 			EngineHost.Touch(TouchPhase.Began, Camera.main.WorldToScreenPoint(right.transform.position));
 			EngineHost.Step();
 			EngineHost.Step();
-			Assert.True(Fired(hedgehog, "Correct"));
-			Assert.False(Fired(hedgehog, "End"));
+			Assert.True(Game.Fired(hedgehog, "Correct"));
+			Assert.False(Game.Fired(hedgehog, "End"));
 			animator.Play("Base.Hedgehog_Wrong_Idle_1");
 			EngineHost.Step();
-			Assert.True(Fired(hedgehog, "End"));
+			Assert.True(Game.Fired(hedgehog, "End"));
 		}
 
 		static void HedgehogDenScene()
 		{
-			Hints("Sleep", "Lamp");
+			Game.Hints("Sleep", "Lamp");
 			new GameObject("Switch", typeof(SpriteSwitchEvent));
-			Put("Window", Vector3.zero, typeof(Animator), typeof(NightClickObject));
-			var lamp = Put("Lamp", new Vector3(3, 0), typeof(BoxCollider2D), typeof(TouchDispatcher), typeof(LampController)).GetComponent<LampController>();
-			lamp.Bat = Put("Bat", new Vector3(3, 3), typeof(Animator), typeof(ClickObject)).GetComponent<ClickObject>();
-			lamp.oakAnimator = Put("Oak", new Vector3(-5, 3), typeof(Animator)).GetComponent<Animator>();
-			Actor("Hedgehog", new Vector3(-3, -2), typeof(HedgehogDenAnimatorController)).GetComponent<HedgehogDenAnimatorController>().lampCollider = lamp.GetComponent<BoxCollider2D>();
+			Game.Put("Window", Vector3.zero, typeof(Animator), typeof(NightClickObject));
+			var lamp = Game.Put("Lamp", new Vector3(3, 0), typeof(BoxCollider2D), typeof(TouchDispatcher), typeof(LampController)).GetComponent<LampController>();
+			lamp.Bat = Game.Put("Bat", new Vector3(3, 3), typeof(Animator), typeof(ClickObject)).GetComponent<ClickObject>();
+			lamp.oakAnimator = Game.Put("Oak", new Vector3(-5, 3), typeof(Animator)).GetComponent<Animator>();
+			Game.Actor("Hedgehog", new Vector3(-3, -2), typeof(HedgehogDenAnimatorController)).GetComponent<HedgehogDenAnimatorController>().lampCollider = lamp.GetComponent<BoxCollider2D>();
 		}
 
 		[Fact]
@@ -183,21 +137,21 @@ namespace Forestry.Tests
 			var night = GameObject.Find("Window").GetComponent<Animator>();
 			hedgehog.GetComponent<Animator>().Play("Base.Hangehog_Idle_Den_2");
 			EngineHost.Tap(hedgehog.transform.position);
-			Assert.True(Fired(hedgehog, "Couch") & Fired(hedgehog, "ToSleep"));
-			Clip(hedgehog, "SetNight");
+			Assert.True(Game.Fired(hedgehog, "Couch") & Game.Fired(hedgehog, "ToSleep"));
+			Game.Clip(hedgehog, "SetNight");
 			Assert.Equal(1f, night.GetFloat("Night"));
-			Clip(hedgehog, "Bad");
+			Game.Clip(hedgehog, "Bad");
 			Assert.Equal("Lamp", Object.FindObjectOfType<Help>().currentContext);
 			hedgehog.GetComponent<Animator>().Play("Base.Hangehog_Sleep");
 			EngineHost.Tap(hedgehog.transform.position);
-			Assert.True(Fired(hedgehog, "TapSleep"));
+			Assert.True(Game.Fired(hedgehog, "TapSleep"));
 
 			GameObject.Find("Bat").GetComponent<Animator>().Play("Base.Stay");
 			EngineHost.Tap(lamp);
-			Assert.True(Fired(GameObject.Find("Oak"), "Lamp") & Fired(GameObject.Find("Bat"), "Action"));
+			Assert.True(Game.Fired(GameObject.Find("Oak"), "Lamp") & Game.Fired(GameObject.Find("Bat"), "Action"));
 			EngineHost.Tap(lamp);
 			Assert.Equal(0f, night.GetFloat("Night"));
-			End(manager, hedgehog, "HedgehogDen");
+			Game.End("HedgehogDen", hedgehog);
 		}
 
 		[Fact]
@@ -207,15 +161,15 @@ namespace Forestry.Tests
 			Game.Play("HedgehogDen", HedgehogDenScene);
 			var hedgehog = GameObject.Find("Hedgehog");
 			EngineHost.Tap(GameObject.Find("Lamp").transform.position);
-			Assert.False(Fired(GameObject.Find("Oak"), "Lamp"));
+			Assert.False(Game.Fired(GameObject.Find("Oak"), "Lamp"));
 			hedgehog.GetComponent<Animator>().Play("Base.Hangehog_Idle_Den");
 			EngineHost.Tap(hedgehog.transform.position);
-			Assert.False(Fired(hedgehog, "ToSleep"));
+			Assert.False(Game.Fired(hedgehog, "ToSleep"));
 			hedgehog.GetComponent<Animator>().Play("Base.Hangehog_Idle_Den_2");
 			EngineHost.Tap(hedgehog.transform.position);
-			Assert.True(Fired(hedgehog, "ToSleep"));
+			Assert.True(Game.Fired(hedgehog, "ToSleep"));
 			EngineHost.Tap(hedgehog.transform.position);
-			Assert.False(Fired(hedgehog, "ToSleep"));
+			Assert.False(Game.Fired(hedgehog, "ToSleep"));
 		}
 	}
 }

@@ -9,27 +9,6 @@ namespace Forestry.Tests
 	{
 		static readonly Vector3 mouth = new Vector3(5, 0, 0);
 
-		static void Hints()
-		{
-			var help = new GameObject("Help").AddComponent<Help>();
-			help.context = new Help.HelpContext[0];
-			help.helpPrefab = EngineHost.Prefab("Bubble");
-			help.targetTransform = help.transform;
-		}
-
-		/// <summary>
-		/// One finger: the phase at the first point, then moves through the others, a frame each.
-		/// </summary>
-		static void Finger(TouchPhase phase, params Vector3[] points)
-		{
-			foreach (var p in points)
-			{
-				EngineHost.Touch(phase, Camera.main.WorldToScreenPoint(p));
-				EngineHost.Step();
-				phase = TouchPhase.Moved;
-			}
-		}
-
 		static GameObject Food(int i)
 		{
 			return GameObject.Find("Food" + i);
@@ -52,7 +31,7 @@ namespace Forestry.Tests
 			var manager = Game.Start();
 			Game.Play("Feeding", () =>
 			{
-				Hints();
+				Game.Hints();
 				new GameObject("DragEvent", typeof(DragEvent));
 				var moose = new GameObject("Moose", typeof(Animator), typeof(TouchDispatcher), typeof(ObjectController)).AddComponent<MooseFeedingController>();
 				moose.eatTarget = moose.completeTarget = moose.transform;
@@ -99,7 +78,7 @@ namespace Forestry.Tests
 			var manager = Game.Start();
 			Game.Play("Swamp", () =>
 			{
-				Hints();
+				Game.Hints();
 				new GameObject("SpriteSwitch", typeof(SpriteSwitchEvent));
 				var moose = new GameObject("Moose", typeof(Animator), typeof(ObjectController)).AddComponent<MooseSwampController>();
 				moose.GetComponent<ObjectController>().functionTargets = new Object[] { moose };
@@ -123,28 +102,28 @@ namespace Forestry.Tests
 			Vector3 start = draw.transform.position, left = new Vector3(3.2f, 0, 0), further = new Vector3(2.4f, 0, 0);
 			System.Action<string> contact = name => draw.SendMessage("OnTriggerEnter2D", GameObject.Find(name).GetComponent<Collider2D>());
 
-			Finger(TouchPhase.Began, start, left, new Vector3(3.9f, 0, 0));
+			Game.Finger(TouchPhase.Began, start, left, new Vector3(3.9f, 0, 0));
 			Assert.Equal("Red", look);
 			Assert.NotNull(GameObject.Find("Line(Clone)"));
-			Finger(TouchPhase.Ended, left);
+			Game.Finger(TouchPhase.Ended, left);
 			Host.Run(0.6f);
 			Assert.Null(GameObject.Find("Line(Clone)"));
 			Assert.Null(GameObject.Find("Wrong(Clone)"));
 			Assert.Equal(start, draw.transform.position);
 
 			look = null;
-			Finger(TouchPhase.Began, start, left);
+			Game.Finger(TouchPhase.Began, start, left);
 			contact("WrongObj");
-			Finger(TouchPhase.Ended, further);
+			Game.Finger(TouchPhase.Ended, further);
 			Assert.Equal("Red", look);
 			Host.Run(0.6f);
 			Assert.Equal(start, draw.transform.position);
 
-			Finger(TouchPhase.Began, start, left, further);
+			Game.Finger(TouchPhase.Began, start, left, further);
 			contact("Point2");
-			Finger(TouchPhase.Moved, new Vector3(1.6f, 0, 0));
+			Game.Finger(TouchPhase.Moved, new Vector3(1.6f, 0, 0));
 			contact("FinishObj");
-			Finger(TouchPhase.Ended, new Vector3(1.6f, 0, 0));
+			Game.Finger(TouchPhase.Ended, new Vector3(1.6f, 0, 0));
 			Assert.False(moose.GetComponent<Animator>().GetBool("path2"));
 			Host.Run(0.6f);
 			Assert.True(moose.GetComponent<Animator>().GetBool("path2"));
