@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Forestry;
+using Telravo;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -25,8 +26,8 @@ namespace Forestry.Example
 		static readonly HashSet<int> fadesPlayed = new HashSet<int>();
 
 		/// <summary>
-		/// The first scene: the Loader, and the GlobalEventManager it listens on, on one object that
-		/// outlives the scene loads.
+		/// The first scene: the Loader, the GlobalEventManager it listens on, the music, the button
+		/// sounds and the languages, on one object that outlives the scene loads.
 		/// </summary>
 		public static Loader FirstScene()
 		{
@@ -41,7 +42,22 @@ namespace Forestry.Example
 			var loader = new GameObject("Loader", typeof(GlobalEventManager)).AddComponent<Loader>();
 			loader.fadeInPrefab = EngineHost.Prefab("FadeIn", typeof(AnimationEvent));
 			loader.fadeOutPrefab = EngineHost.Prefab("FadeOut", typeof(Animator));
+			var audio = loader.gameObject.AddComponent<AudioController>();
+			audio.mainAudioSource = loader.gameObject.AddComponent<AudioSource>();
+			audio.mainAudioSource.clip = Clip("music");
+			var sounds = loader.gameObject.AddComponent<GUIAudioController>();
+			sounds.clickAudioClip = Clip("click");
+			sounds.levelDownAudioClipStart = Clip("level_down");
+			sounds.screenshotAudioClip = Clip("screenshot");
+			var localization = loader.gameObject.AddComponent<LocalizationManager>();
+			localization.defaultLocation = SystemLanguage.English;
+			localization.locations = new List<SystemLanguage> { SystemLanguage.English, SystemLanguage.Russian };
 			return loader;
+		}
+
+		static AudioClip Clip(string name)
+		{
+			return AudioClip.Create(name, 44100, 1, 44100, false);
 		}
 
 		static void LoaderScene()
@@ -54,6 +70,7 @@ namespace Forestry.Example
 		static void MainMenuScene()
 		{
 			new GameObject("MainMenu", typeof(MainMenuController));
+			new GameObject("Touch", typeof(TouchController));
 			var menu = EngineHost.Prefab("MainMenuGUI", typeof(MainMenuGUIController));
 			var mute = new GameObject("MuteToggle", typeof(Toggle));
 			mute.transform.SetParent(menu.transform);

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Forestry
 {
 	/// <summary>
-	/// The level's effects, in the additive game scene.
+	/// The level's effects, in each level scene.
 	/// </summary>
 	public class FXController : MonoBehaviour
 	{

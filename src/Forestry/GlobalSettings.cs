@@ -11,7 +11,7 @@ namespace Forestry
 		public const string main_menu_level_name = "MainMenu";
 		public const string map_level_name = "Map";
 		/// <summary>
-		/// Loaded additively into every level: the in-game GUI and effects.
+		/// Loaded additively into every level: the in-game GUI.
 		/// </summary>
 		public const string appitive_game_level_name = "GameAdditive";
 	}

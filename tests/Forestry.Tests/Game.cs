@@ -31,28 +31,12 @@ namespace Forestry.Tests
 			return Child(parent, name, typeof(T)).GetComponent<T>();
 		}
 
-		static AudioClip Clip(string name)
-		{
-			return AudioClip.Create(name, 44100, 1, 44100, false);
-		}
-
 		/// <summary>
 		/// The game started to its main menu, with the persistent services of the first scene.
 		/// </summary>
 		public static GameManager Start()
 		{
-			var loader = Host.FirstScene().gameObject;
-			var audio = loader.AddComponent<AudioController>();
-			audio.mainAudioSource = loader.AddComponent<AudioSource>();
-			audio.mainAudioSource.clip = Clip("music");
-			var sounds = loader.AddComponent<GUIAudioController>();
-			sounds.clickAudioClip = Clip("click");
-			sounds.levelDownAudioClipStart = Clip("level_down");
-			sounds.screenshotAudioClip = Clip("screenshot");
-			var localization = loader.AddComponent<LocalizationManager>();
-			localization.defaultLocation = SystemLanguage.English;
-			localization.locations = new System.Collections.Generic.List<SystemLanguage> { SystemLanguage.English, SystemLanguage.Russian };
-			new GameObject("Touch", typeof(TouchController)).transform.SetParent(loader.transform);
+			Host.FirstScene();
 			Host.scenes[GlobalSettings.main_menu_level_name] = mainMenu + Menus;
 			Host.scenes[GlobalSettings.appitive_game_level_name] = GameScene;
 			Host.Run(6f);
@@ -60,13 +44,15 @@ namespace Forestry.Tests
 		}
 
 		/// <summary>
-		/// A level scene: LevelController and what fill puts in.
+		/// A level scene: LevelController, its touches and effects, and what fill puts in.
 		/// </summary>
 		public static void Scene(string level, Action fill = null, bool map = false)
 		{
 			Host.scenes[level] = () =>
 			{
 				new GameObject("LevelController").AddComponent<LevelController>().mapGui = map;
+				new GameObject("Touch", typeof(TouchController));
+				new GameObject("FX").AddComponent<FXController>().completeFxPrefab = EngineHost.Prefab("CompleteFx", typeof(ParticleSystem));
 				fill?.Invoke();
 			};
 		}
@@ -127,7 +113,7 @@ namespace Forestry.Tests
 		}
 
 		/// <summary>
-		/// The additive scene of every level: the in-game GUI, the effects and the exit.
+		/// The additive scene of every level: the in-game GUI and the exit.
 		/// </summary>
 		static void GameScene()
 		{
@@ -149,7 +135,6 @@ namespace Forestry.Tests
 			var share = EngineHost.Prefab("ShareScreenShot", typeof(ShareScreenShotGui));
 			share.GetComponent<ShareScreenShotGui>().scrennContent = Part<Image>(share, "Content");
 			gui.shareScreenShotPrefab = share;
-			new GameObject("FX").AddComponent<FXController>().completeFxPrefab = EngineHost.Prefab("CompleteFx", typeof(ParticleSystem));
 			new GameObject("Exit", typeof(ExitScene));
 		}
 

@@ -120,6 +120,17 @@ namespace Forestry.Tests
 			Assert.Equal("beehive", Scene());
 			Assert.Null(Object.FindObjectOfType<LevelDownController>());
 			Assert.False(manager.CheckLevelIsComplete("Fruit"));
+
+			// Unpaid, the demo returns to the main menu after the free animal, where the back key
+			// answers again.
+			Game.Play("den");
+			FinishLevel();
+			Host.Run(2f);
+			Assert.Equal(GlobalSettings.main_menu_level_name, Scene());
+			Assert.False(TouchController.Instance.touchDisable);
+			EngineHost.PressKey(KeyCode.Escape);
+			Host.Run(0.1f);
+			Assert.NotNull(Object.FindObjectOfType<ExitGameController>());
 		}
 	}
 }

@@ -86,6 +86,8 @@ namespace Forestry.Tests
 				EngineHost.Tap(bush.transform.position);
 				Assert.Equal(n < 8, animator.GetBool("Empty"));
 			}
+			// Each mushroom laid on its anchor shows the complete effect there.
+			Assert.Equal(8, Array.FindAll(UnityEngine.Object.FindObjectsOfType<ParticleSystem>(), fx => fx.name == "CompleteFx(Clone)").Length);
 
 			squirrel.SendMessage("CallExitScene");
 			Game.End("mushroom");
