@@ -17,8 +17,8 @@ namespace Forestry
 		
 				protected override void Start ()
 				{	
-						// Restore stays hidden here.
-						restoreButton.SetActive (false);
+						// Restore is shown only where StoreListener restores: iOS and macOS.
+						restoreButton.SetActive (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXPlayer);
 			
 						base.Start ();
 			

@@ -52,8 +52,10 @@ namespace Forestry.Tests
 		{
 			GuiManager.Instance.GetMoreAnimals();
 			Host.Run(0.1f);
-			Game.Answer(Object.FindObjectOfType<ChildCheck>());
-			return Object.FindObjectOfType<MoreAnimalsGUIController>();
+			var checks = Object.FindObjectsOfType<ChildCheck>();
+			Game.Answer(checks[checks.Length - 1]);
+			var windows = Object.FindObjectsOfType<MoreAnimalsGUIController>();
+			return windows[windows.Length - 1];
 		}
 
 		[Fact]
@@ -178,12 +180,16 @@ namespace Forestry.Tests
 			Assert.False(GameManager.Instance.IsFullGame());
 
 			var store = OpenStore();
+			Assert.False(store.restoreButton.activeSelf);
 			store.RestorePurchased();
 			Host.Run(0.1f);
 			Assert.Contains("STORE: RestorePurchases FAIL. Not supported on this platform. Current = Android", EngineHost.log);
 			Assert.False(GameManager.Instance.IsFullGame());
 
+			// On iOS the window shows the restore button.
 			Application.platform = RuntimePlatform.IPhonePlayer;
+			store = OpenStore();
+			Assert.True(store.restoreButton.activeSelf);
 			store.RestorePurchased();
 			Assert.NotNull(Find("Waiter(Clone)"));
 			Host.Run(0.1f);
