@@ -246,7 +246,7 @@ namespace Easing
             {
                 return b + c;
             }
-            if (num2 < Math.Abs(c))
+            if (num2 <= Math.Abs(c))
             {
                 num2 = c;
                 num3 = num4 / 4.0;
@@ -279,7 +279,7 @@ namespace Easing
             {
                 return b + c;
             }
-            if (num2 < Math.Abs(c))
+            if (num2 <= Math.Abs(c))
             {
                 num2 = c;
                 num3 = num4 / 4.0;
@@ -320,7 +320,7 @@ namespace Easing
             {
                 return b + c;
             }
-            if (num2 < Math.Abs(c))
+            if (num2 <= Math.Abs(c))
             {
                 num2 = c;
                 num3 = num4 / 4.0;
@@ -333,8 +333,8 @@ namespace Easing
         }
 
         /// <summary>
-        /// The caller sets amplitude a and period p. p=0 selects the default period, and an a
-        /// smaller than |c| is replaced by c.
+        /// The caller sets amplitude a and period p. p=0 selects the default period, and an a no
+        /// larger than |c| is replaced by c.
         /// </summary>
         public static double EaseIn(double t, double b, double c, double d, double a, double p)
         {
@@ -351,7 +351,7 @@ namespace Easing
                 p = d * 0.3;
             }
             double num;
-            if (a < Math.Abs(c))
+            if (a <= Math.Abs(c))
             {
                 a = c;
                 num = p / 4.0;
@@ -383,7 +383,7 @@ namespace Easing
             {
                 p = d * 0.44999999999999996;
             }
-            if (a < Math.Abs(c))
+            if (a <= Math.Abs(c))
             {
                 a = c;
                 num = p / 4.0;
@@ -425,7 +425,7 @@ namespace Easing
             {
                 p = d * 0.3;
             }
-            if (a < Math.Abs(c))
+            if (a <= Math.Abs(c))
             {
                 a = c;
                 num = p / 4.0;

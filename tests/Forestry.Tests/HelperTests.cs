@@ -54,8 +54,11 @@ namespace Forestry.Tests
 			Assert.Equal(12, eases.Count());
 			foreach (var m in methods)
 			{
-				Func<double, double> f = t => (double)m.Invoke(null, new object[] { t, 2.0, 10.0, 4.0 }.Concat(Enumerable.Repeat((object)0.0, m.GetParameters().Length - 4)).ToArray());
+				Func<double, double, double> at = (t, c) => (double)m.Invoke(null, new object[] { t, 2.0, c, 4.0 }.Concat(Enumerable.Repeat((object)0.0, m.GetParameters().Length - 4)).ToArray());
+				Func<double, double> f = t => at(t, 10.0);
 				string name = m.DeclaringType.Name + "." + m.Name;
+				// With no change the value stays at b all the way.
+				Assert.True(at(1, 0) == 2, name + " with no change: " + at(1, 0));
 				Assert.True(Math.Abs(f(0) - 2) < 1e-9, name + " at 0: " + f(0));
 				// Expo.EaseIn ends 0.1% short of b+c by its design.
 				Assert.True(Math.Abs(f(4) - 12) < 0.011, name + " at d: " + f(4));
