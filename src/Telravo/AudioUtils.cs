@@ -79,12 +79,17 @@ namespace Telravo
             {
                 PlayAudio(sourse, lockalizationClip, volume, obj);
             }
+            else
+            {
+                MonoBehaviour.Destroy(obj);
+            }
         }
 
         private static void PlayAudio(AudioSource sourse, AudioClip audio, float volume, GameObject obj)
         {
             if (AudioManager.gameAudioMute)
             {
+                MonoBehaviour.Destroy(obj);
                 return;
             }
 

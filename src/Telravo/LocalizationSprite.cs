@@ -36,14 +36,13 @@ namespace Telravo
             SpriteRenderer spriteRenderer = gameObject.GetComponent<SpriteRenderer>();
             if (spriteRenderer != null)
             {
-                // Replaces the sprite with the result, which can be null. A failed lookup
-                // therefore leaves no sprite, and later repaints have nothing to match.
-                spriteRenderer.sprite = GetLocalizationSprite(spriteRenderer.sprite);
+                // A failed lookup keeps the current sprite, so later repaints can still match it.
+                spriteRenderer.sprite = GetLocalizationSprite(spriteRenderer.sprite) ?? spriteRenderer.sprite;
             }
             Image imageComponent = this.GetComponent<Image>();
             if (imageComponent != null)
             {
-                imageComponent.sprite = GetLocalizationSprite(imageComponent.sprite);
+                imageComponent.sprite = GetLocalizationSprite(imageComponent.sprite) ?? imageComponent.sprite;
                 // Localized sprites can differ in size, so the Image is resized to the new sprite.
                 imageComponent.SetNativeSize();
             }
@@ -71,12 +70,11 @@ namespace Telravo
             string path = resoursePath + location + "_" + folders[1];
 
             Sprite[] allSprites = Resources.LoadAll<Sprite>(path);
-            // The key is the name suffix from the last '_', including the '_'. A name without '_'
-            // makes LastIndexOf return -1, and Substring throws.
-            string key = sprite.name.Substring(sprite.name.LastIndexOf("_"));
+            // The key is the name suffix after the last '_'; a name without '_' is its own key.
+            string key = sprite.name.Substring(sprite.name.LastIndexOf("_") + 1);
             foreach (Sprite canvas_sprite in allSprites)
             {
-                if (canvas_sprite.name.Substring(canvas_sprite.name.LastIndexOf("_")) == key)
+                if (canvas_sprite.name.Substring(canvas_sprite.name.LastIndexOf("_") + 1) == key)
                 {
                     return canvas_sprite;
                 }

@@ -64,9 +64,9 @@ namespace Telravo
             // changing the list during delivery.
             yield return null;
 
-            if(listenerDelegates != null)
+            if(listenerDelegates != null && listenerDelegates.TryGetValue(typeof(T), out var list))
             {
-                listenerDelegates[typeof(T)].RemoveAll(x => x.target == target);
+                list.RemoveAll(x => x.target == target);
             }
         }
 
@@ -97,7 +97,7 @@ namespace Telravo
                 // null check also matches destroyed objects.
                 int removeEvent = listenerDelegates[e.GetType()].RemoveAll(x => x.target == null);
 
-                foreach(EventObject item in list)
+                foreach(EventObject item in list.ToArray())
                 {
                     item.del(e);
                 }

@@ -7,8 +7,8 @@ namespace Telravo
     public static class SpriteUtils
     {
         /// <summary>
-        /// Copies the sprite's pixels into a new texture of the sprite's size; rect values are
-        /// truncated to whole pixels.
+        /// Copies the sprite's pixels into a new texture of the size they take in the atlas;
+        /// rect values are truncated to whole pixels.
         /// </summary>
         public static Texture2D CreatTextureFromSprite(Sprite sprite)
         {
@@ -17,7 +17,7 @@ namespace Telravo
                 throw new ArgumentNullException("sprite");
             }
 
-            var newText = new Texture2D((int)sprite.rect.width, (int)sprite.rect.height);
+            var newText = new Texture2D((int)sprite.textureRect.width, (int)sprite.textureRect.height);
             var pixels = sprite.texture.GetPixels((int)sprite.textureRect.x,
                                                   (int)sprite.textureRect.y,
                                                   (int)sprite.textureRect.width,

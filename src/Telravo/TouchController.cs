@@ -127,6 +127,9 @@ namespace Telravo
 				if (!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
 				{
 					Touch myTouch = Input.GetTouch(0);
+					// A cancelled touch counts as a release, so a drag never outlives it.
+					if (myTouch.phase == TouchPhase.Canceled)
+						myTouch.phase = TouchPhase.Ended;
 
 					if (myTouch.phase == TouchPhase.Ended)
 					{
@@ -197,6 +200,13 @@ namespace Telravo
 						}
 						CallOnTouchMove(myTouch.position);
 					}
+				}
+				// A release over UI still ends a drag and lifts the finger, though no object hears it.
+				else if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
+				{
+					if (dragingList != null)
+						CallOnDragEnded(Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position), dragingList.ToArray());
+					CallOnTouchUp(Input.GetTouch(0).position);
 				}
 			}
 

@@ -79,6 +79,13 @@ namespace Forestry.Tests
 			EngineHost.Drag(Seed(0), away);
 			Host.Run(0.5f);
 			Assert.Equal(Seed(0), GameObject.Find("Seed0").transform.position);
+			// A cancelled drag ends too: a later touch from empty ground moves nothing.
+			Game.Finger(TouchPhase.Began, Seed(0), Seed(0) + Vector3.down * 0.5f);
+			Game.Finger(TouchPhase.Canceled, Seed(0) + Vector3.down * 0.5f);
+			Game.Finger(TouchPhase.Began, coat, Bed(0));
+			Game.Finger(TouchPhase.Ended, Bed(0));
+			Host.Run(0.5f);
+			Assert.Equal(Seed(0), GameObject.Find("Seed0").transform.position);
 			Assert.False(carrot.GetBool("Grade1"));
 			for (int i = 0; i < 3; i++)
 			{

@@ -124,6 +124,7 @@ namespace Forestry.Tests
 			storage.ResetStorage();
 			Assert.Null(storage.LoadFromJson<Saved>("save"));
 			Assert.Equal(TimeSpan.Zero, storage.GetTimerSec("timer"));
+			Assert.Null(new StorageManager(new Assets(), "g").GetGameValue("shared"));
 			Restart();
 			Assert.Null(new StorageManager(new Assets(), "g").GetGameValue("shared"));
 

@@ -52,6 +52,8 @@ namespace Forestry.Tests
 			Assert.True(GameObject.Find("FadeOut(Clone)").GetComponent<Animator>().GetBool("Show"));
 			var controls = Controls();
 			var paused = new List<bool>();
+			// A listener that adds another during delivery leaves the rest delivered.
+			GameEventManager.Instance.AddListener<OnPause>(e => GameEventManager.Instance.AddListener<OnPause>(x => { }, controls.gameObject), controls.gameObject);
 			GameEventManager.Instance.AddListener<OnPause>(e => paused.Add(e.on), controls.gameObject);
 			var birdsong = GameObject.Find("Bird").AddComponent<AudioSource>();
 

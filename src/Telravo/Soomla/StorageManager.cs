@@ -108,6 +108,7 @@ namespace Telravo.Soomla
             var storageAsset = GetStorageAssetById(id);
 
             global::Soomla.KeyValueStorage.DeleteKeyValue(GetId(gameId, storageAsset));
+            dataHas.Remove(GetId(gameId, storageAsset));
 
             // The id stays in data, so it remains writable after a reset; reads give null until it
             // is set again.
@@ -191,8 +192,8 @@ namespace Telravo.Soomla
         /// <returns></returns>
         public static string GetValue(string id)
         {
-            // After the first read of a key, later reads come from the cache and never reach
-            // Soomla.
+            // After the first read of a key, later reads come from the cache and reach Soomla
+            // again only after a reset.
             if (dataHas.ContainsKey(id))
             {
                 return dataHas[id];
