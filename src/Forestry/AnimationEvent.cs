@@ -41,12 +41,12 @@ namespace Forestry
 
 				/// <summary>
 				/// param is "Trigger,chance", for example "Blink,0.3" fires Blink about 30% of the
-				/// time; chance is parsed with the current culture and a missing comma throws.
+				/// time; chance is read with a decimal point in any culture, and a missing comma throws.
 				/// </summary>
 				private void SendRandomeAnimation(string param)
 				{
 						string[] temp = param.Split(',');
-						float falue = float.Parse(temp[1]);
+						float falue = float.Parse(temp[1], System.Globalization.CultureInfo.InvariantCulture);
 		
 						if (UnityEngine.Random.value < falue) {							
 								animator.SetTrigger(temp[0]);

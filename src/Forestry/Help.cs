@@ -102,6 +102,7 @@ namespace Forestry
                     {
                         Debug.Log(_contextID + " запрещен к созданию");
                     }
+                    timeShow = tempTimeShow;
                     return;    
                 }
             }
@@ -110,8 +111,7 @@ namespace Forestry
                 Debug.Log("register help " + _contextID);
             }
 
-            // 1000 means not found. The coroutine still starts with it, and context[1000] then
-            // throws inside CreatHelp's try.
+            // 1000 means not found, and no bubble is made.
             int temp = 1000;
 
             for (int x = 0; x < context.Length; x++)
@@ -126,8 +126,11 @@ namespace Forestry
             if (temp == 1000)
             {
                 Debug.Log("Контекст с именем " + _contextID + " не найден!");
+                return;
             }
             contextID = temp;
+            // A new hint replaces one still waiting for its delay.
+            StopCoroutine("CreatHelp");
             StartCoroutine("CreatHelp");
             currentContext = _contextID;
             // A break context is shown this once, then further requests for it are refused.
@@ -184,8 +187,7 @@ namespace Forestry
 
         public bool GetHelpDeleting()
         {
-            // Uses the last registered context, so it needs RegisterHelp to have found a valid
-            // one.
+            // Uses the last context that RegisterHelp found.
             return context[contextID].deleting;
         }
     }

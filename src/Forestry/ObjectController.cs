@@ -126,15 +126,15 @@ namespace Forestry
         }
 
         /// <summary>
-        /// Expects "Trigger,chance", for example "Jump,0.25". The chance is parsed with the current
-        /// culture.
+        /// Expects "Trigger,chance", for example "Jump,0.25". The chance is read with a decimal point
+        /// in any culture.
         /// </summary>
         public void PlayRandomeAnimation(string param)
         {
             string[] two = param.Split(',');
             if (animator)
             {
-                if (Random.value < float.Parse(two[1]))
+                if (Random.value < float.Parse(two[1], System.Globalization.CultureInfo.InvariantCulture))
                 {
                     animator.SetTrigger(two[0]);
                 }

@@ -63,11 +63,11 @@ namespace Forestry
                     continue;
                 }
                 var sub = temp.Split('.');
-                // DebugHelp only logs and exits without leaving the loop, so a short line still
-                // reaches sub[1] and sub[2] below.
+                // A short line ends the script here, before sub[1] and sub[2] are read.
                 if (sub.Length < 3)
                 {
                     DebugHelp("Некорректное содержание строки. (Цель.Функция.Таймер) " + temp);
+                    return;
                 }
                 if (sub[0] == string.Empty)
                 {
@@ -110,9 +110,8 @@ namespace Forestry
                 }
                 try
                 {
-                    // float.Parse follows the current culture, so "1.5" may not parse where the
-                    // culture uses a comma.
-                    timer = float.Parse(subString);
+                    // Read with a decimal point in any culture, since the comma was replaced.
+                    timer = float.Parse(subString, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (System.FormatException)
                 {
@@ -165,7 +164,7 @@ namespace Forestry
 
             var param = bots[step].eventParam;
             // An event step waits until ScreenPlay.SendEvent raises the matching name. If it never
-            // does, EventReset moves on after 20 seconds without running the step's body.
+            // does, EventReset drops it and moves on after 20 seconds without running its body.
             if (param != string.Empty)
             {
                 botEvent.Add(bots[step]);
@@ -187,6 +186,8 @@ namespace Forestry
             Debug.Log("Start reset Event");
             yield return new WaitForSeconds(20);
             Debug.Log("Event Reset");
+            // The step that timed out no longer waits for its event.
+            botEvent.Clear();
             StartTimer(0);
         }
 

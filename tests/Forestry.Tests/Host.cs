@@ -21,6 +21,7 @@ namespace Forestry.Tests
 			Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "forestry-tests", Path.GetRandomFileName());
 			Application.platform = RuntimePlatform.Android;
 			GlobalSettings.autoplay = false;
+			System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 			UnityEngine.Purchasing.StoreStandIn.Reset();
 			ForgetStorageCache();
 		}

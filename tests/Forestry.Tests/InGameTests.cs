@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Forestry.Example;
 using Telravo;
 using UnityEngine;
@@ -136,9 +137,12 @@ namespace Forestry.Tests
 			Host.Run(0.1f);
 			Assert.Null(Bubble());
 
+			// A second hint within the first one's delay replaces it.
+			help.RegisterHelp("seed");
 			help.RegisterHelp("water");
 			help.Break("seed");
 			Host.Run(8.1f);
+			Assert.Single(Object.FindObjectsOfType<BubleController>());
 			EngineHost.Tap(Bubble().transform.position);
 			Assert.False(Bubble().GetComponent<Animator>().GetBool("End"));
 			help.Break();
@@ -155,12 +159,14 @@ namespace Forestry.Tests
 			help.RegisterHelp("nothing");
 			Host.Run(8.1f);
 			Assert.Contains("Контекст с именем nothing не найден!", EngineHost.log);
-			Assert.Contains("Error: Хэлп объект Bubble не реализует интерфейс Ihelp", EngineHost.log);
+			Assert.Null(Bubble());
 		}
 
 		[Fact]
 		public void TheBotPlaysItsScriptAndGoesOnToTheNextLevel()
 		{
+			// On a device set to Russian the script's "0,5" still reads as half a second.
+			CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
 			Game.Start();
 			GlobalSettings.autoplay = true;
 			Game.Scene("beehive");
@@ -240,6 +246,15 @@ namespace Forestry.Tests
 			tree.SendMessage("PlayAudioName", "tap");
 			AudioManager.SwithGameAudio();
 			Assert.False(GameObject.Find("One Shot Audio").GetComponent<AudioSource>().isPlaying);
+			EngineHost.Step();
+			Assert.Null(GameObject.Find("One Shot Audio"));
+
+			// A clip's chance keeps its decimal point on a device set to Russian.
+			CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+			tree.SendMessage("PlayRandomeAnimation", "Jump,1.0");
+			Assert.True(tree.GetComponent<Animator>().GetBool("Jump"));
+			tree.AddComponent<AnimationEvent>().SendMessage("SendRandomeAnimation", "Blink,1.0");
+			Assert.True(tree.GetComponent<Animator>().GetBool("Blink"));
 		}
 	}
 }

@@ -54,6 +54,7 @@ namespace Forestry.Scenes
 				if (GetAbcDistanseX () > 1)
 				{
 					OnTouchUp ();
+					return;
 				}
 
 				mouseDeltaPositionNormalized = Mathf.Clamp01 (GetPositiveDistanseY ());

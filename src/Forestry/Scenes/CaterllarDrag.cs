@@ -231,6 +231,9 @@ namespace Forestry.Scenes
         {
             SpriteRenderer[] sprRend = GetComponentsInChildren<SpriteRenderer>();
             foreach (SpriteRenderer spRend in sprRend) {
+                // Its own renderer is bumped below, once.
+                if (spRend.gameObject == gameObject)
+                    continue;
                 spRend.sortingOrder += orderIncr;
             }
             SpriteRenderer spr = GetComponent<SpriteRenderer>();
