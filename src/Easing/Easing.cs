@@ -10,47 +10,33 @@ namespace Easing
     /// </summary>
     internal class Back : Ease
     {
-        // Methods
         public static double EaseIn(double t, double b, double c, double d)
         {
             // With s=1.70158, t/d=0.5 and c=10: 10*0.25*(2.70158*0.5-1.70158) ≈ -0.88, so the
             // value first moves backward.
-            double num = 1.70158;
-            double num2 = c;
-            double num3 = t /= d;
-            return (((num2 * num3) * t) * (((num + 1.0) * t) - num)) + b;
+            double s = 1.70158;
+            return (((c * (t /= d)) * t) * (((s + 1.0) * t) - s)) + b;
         }
 
         public static double EaseInOut(double t, double b, double c, double d)
         {
-            double num = 1.70158;
+            double s = 1.70158;
             // t is rescaled to 0..2 over the duration. The first half eases in and the second
             // eases out, each covering c/2.
             if ((t /= d / 2.0) < 1.0)
             {
-                double num2 = c / 2.0;
-                double num3 = t * t;
                 // The in-out form enlarges the overshoot by 1.525, so 1.70158 becomes about 2.595.
-                double num4 = num *= 1.525;
-                return ((num2 * (num3 * (((num4 + 1.0) * t) - num))) + b);
+                return (((c / 2.0) * ((t * t) * ((((s *= 1.525) + 1.0) * t) - s))) + b);
             }
-            double num5 = c / 2.0;
-            double num6 = t - 2.0;
-            t = num6;
-            double num7 = num6 * t;
-            double num8 = num *= 1.525;
-            return ((num5 * ((num7 * (((num8 + 1.0) * t) + num)) + 2.0)) + b);
+            return (((c / 2.0) * ((((t -= 2.0) * t) * ((((s *= 1.525) + 1.0) * t) + s)) + 2.0)) + b);
         }
 
         public static double EaseOut(double t, double b, double c, double d)
         {
-            double num = 1.70158;
-            double num2 = c;
+            double s = 1.70158;
             // t is shifted to run from -1 to 0, which mirrors EaseIn so the overshoot comes near
             // the end.
-            double num3 = (t /= d) - 1.0;
-            t = num3;
-            return ((num2 * (((num3 * t) * (((num + 1.0) * t) + num)) + 1.0)) + b);
+            return ((c * ((((t = (t / d) - 1.0) * t) * (((s + 1.0) * t) + s)) + 1.0)) + b);
         }
 
         /// <summary>
@@ -58,34 +44,21 @@ namespace Easing
         /// </summary>
         public static double EaseIn(double t, double b, double c, double d, double s)
         {
-            double num = c;
-            double num2 = t /= d;
-            return (((num * num2) * t) * (((s + 1.0) * t) - s)) + b;
+            return (((c * (t /= d)) * t) * (((s + 1.0) * t) - s)) + b;
         }
 
         public static double EaseInOut(double t, double b, double c, double d, double s)
         {
             if ((t /= d / 2.0) < 1.0)
             {
-                double num = c / 2.0;
-                double num2 = t * t;
-                double num3 = s *= 1.525;
-                return ((num * (num2 * (((num3 + 1.0) * t) - s))) + b);
+                return (((c / 2.0) * ((t * t) * ((((s *= 1.525) + 1.0) * t) - s))) + b);
             }
-            double num4 = c / 2.0;
-            double num5 = t - 2.0;
-            t = num5;
-            double num6 = num5 * t;
-            double num7 = s *= 1.525;
-            return ((num4 * ((num6 * (((num7 + 1.0) * t) + s)) + 2.0)) + b);
+            return (((c / 2.0) * ((((t -= 2.0) * t) * ((((s *= 1.525) + 1.0) * t) + s)) + 2.0)) + b);
         }
 
         public static double EaseOut(double t, double b, double c, double d, double s)
         {
-            double num = c;
-            double num2 = (t /= d) - 1.0;
-            t = num2;
-            return ((num * (((num2 * t) * (((s + 1.0) * t) + s)) + 1.0)) + b);
+            return ((c * ((((t = (t / d) - 1.0) * t) * (((s + 1.0) * t) + s)) + 1.0)) + b);
         }
     }
 
@@ -94,7 +67,6 @@ namespace Easing
     /// </summary>
     internal class Bounce : Ease
     {
-        // Methods
         public static double EaseIn(double t, double b, double c, double d)
         {
             // Subtracting the out curve at the remaining time mirrors it. At t=0 the out curve is
@@ -115,8 +87,6 @@ namespace Easing
 
         public static double EaseOut(double t, double b, double c, double d)
         {
-            double num;
-            double num2;
             // The breakpoints are 4/11, 8/11 and 10/11 of the duration. 7.5625 is 121/16, so the
             // first arc reaches exactly 1 at 4/11.
             if ((t /= d) < 0.36363636363636365)
@@ -125,28 +95,16 @@ namespace Easing
             }
             if (t < 0.7272727272727273)
             {
-                num = c;
-                num2 = 7.5625;
                 // The later arcs are centred at 6/11, 9/11 and 21/22. There the value dips to
                 // 0.75, 0.9375 and 0.984375, which are 1-1/4, 1-1/16 and 1-1/64. Each arc returns
                 // to 1 at its right breakpoint.
-                double tmp = t - 0.5454545454545454;
-                t = tmp;
-                return ((num * ((num2 * (tmp * t)) + 0.75)) + b);
+                return ((c * ((7.5625 * ((t -= 0.5454545454545454) * t)) + 0.75)) + b);
             }
             if (t < 0.9090909090909091)
             {
-                double num3 = c;
-                double num4 = 7.5625;
-                double tmp2 = t - 0.8181818181818182;
-                t = tmp2;
-                return ((num3 * ((num4 * (tmp2 * t)) + 0.9375)) + b);
+                return ((c * ((7.5625 * ((t -= 0.8181818181818182) * t)) + 0.9375)) + b);
             }
-            double num5 = c;
-            double num6 = 7.5625;
-            double tmp3 = t - 0.9545454545454546;
-            t = tmp3;
-            return ((num5 * ((num6 * (tmp3 * t)) + 0.984375)) + b);
+            return ((c * ((7.5625 * ((t -= 0.9545454545454546) * t)) + 0.984375)) + b);
         }
     }
 
@@ -156,13 +114,9 @@ namespace Easing
     /// </summary>
     internal class Circ : Ease
     {
-        // Methods
         public static double EaseIn(double t, double b, double c, double d)
         {
-            double num = -c;
-            double num2 = 1.0;
-            double num3 = t /= d;
-            return ((num * (Math.Sqrt(num2 - (num3 * t)) - 1.0)) + b);
+            return ((-c * (Math.Sqrt(1.0 - ((t /= d) * t)) - 1.0)) + b);
         }
 
         public static double EaseInOut(double t, double b, double c, double d)
@@ -171,20 +125,12 @@ namespace Easing
             {
                 return ((((-c / 2.0) * (Math.Sqrt(1.0 - (t * t)) - 1.0)) + b));
             }
-            double num = c / 2.0;
-            double num2 = 1.0;
-            double num3 = t - 2.0;
-            t = num3;
-            return ((num * (Math.Sqrt(num2 - (num3 * t)) + 1.0)) + b);
+            return (((c / 2.0) * (Math.Sqrt(1.0 - ((t -= 2.0) * t)) + 1.0)) + b);
         }
 
         public static double EaseOut(double t, double b, double c, double d)
         {
-            double num = c;
-            double num2 = 1.0;
-            double num3 = (t /= d) - 1.0;
-            t = num3;
-            return ((num * Math.Sqrt(num2 - (num3 * t))) + b);
+            return ((c * Math.Sqrt(1.0 - ((t = (t / d) - 1.0) * t))) + b);
         }
     }
 
@@ -194,12 +140,9 @@ namespace Easing
     /// </summary>
     internal class Cubic : Ease
     {
-        // Methods
         public static double EaseIn(double t, double b, double c, double d)
         {
-            double num = c;
-            double num2 = t /= d;
-            return ((((num * num2) * t) * t) + b);
+            return ((((c * (t /= d)) * t) * t) + b);
         }
 
         public static double EaseInOut(double t, double b, double c, double d)
@@ -208,18 +151,12 @@ namespace Easing
             {
                 return ((((c / 2.0) * t) * t) * t) + b;
             }
-            double num = c / 2.0;
-            double num2 = t - 2.0;
-            t = num2;
-            return ((num * (((num2 * t) * t) + 2.0)) + b);
+            return (((c / 2.0) * ((((t -= 2.0) * t) * t) + 2.0)) + b);
         }
 
         public static double EaseOut(double t, double b, double c, double d)
         {
-            double num = c;
-            double num2 = (t /= d) - 1.0;
-            t = num2;
-            return ((num * (((num2 * t) * t) + 1.0)) + b);
+            return ((c * ((((t = (t / d) - 1.0) * t) * t) + 1.0)) + b);
         }
     }
 
@@ -229,15 +166,13 @@ namespace Easing
     /// </summary>
     internal class Elastic : Ease
     {
-        // Methods
         public static double EaseIn(double t, double b, double c, double d)
         {
-            double num2;
-            double num3;
+            double s;
             // The amplitude starts at 0, so for any nonzero c it is raised to c and the phase
             // shift becomes a quarter period.
-            double num = num2 = 0.0;
-            double num4 = d * 0.3;
+            double a = 0.0;
+            double p = d * 0.3;
             if (t == 0.0)
             {
                 return b;
@@ -246,31 +181,25 @@ namespace Easing
             {
                 return b + c;
             }
-            if (num2 <= Math.Abs(c))
+            if (a <= Math.Abs(c))
             {
-                num2 = c;
-                num3 = num4 / 4.0;
+                a = c;
+                s = p / 4.0;
             }
             else
             {
-                num3 = (num4 / TWO_PI) * Math.Asin(c / num2);
+                s = (p / TWO_PI) * Math.Asin(c / a);
             }
-            double num5 = num2;
-            double num6 = 2.0;
-            double num7 = 10.0;
             // With a quarter-period shift, the sine term at t=d is sin(-π/2) = -1, so the curve
             // meets b+c there.
-            double num8 = t - 1;
-            t = num8;
-            return (-(num5 * Math.Pow(num6, num7 * num8) * Math.Sin((((t * d) - num3) * TWO_PI) / num4)) + b);
+            return (-(a * Math.Pow(2.0, 10.0 * (t -= 1)) * Math.Sin((((t * d) - s) * TWO_PI) / p)) + b);
         }
 
         public static double EaseInOut(double t, double b, double c, double d)
         {
-            double num2;
-            double num3;
-            double num = num2 = 0.0;
-            double num4 = d * 0.44999999999999996;
+            double s;
+            double a = 0.0;
+            double p = d * 0.44999999999999996;
             if (t == 0.0)
             {
                 return b;
@@ -279,39 +208,27 @@ namespace Easing
             {
                 return b + c;
             }
-            if (num2 <= Math.Abs(c))
+            if (a <= Math.Abs(c))
             {
-                num2 = c;
-                num3 = num4 / 4.0;
+                a = c;
+                s = p / 4.0;
             }
             else
             {
-                num3 = (num4 / TWO_PI) * Math.Asin(c / num2);
+                s = (p / TWO_PI) * Math.Asin(c / a);
             }
             if (t < 1.0)
             {
-                double num5 = -0.5;
-                double num6 = num2;
-                double num7 = 2.0;
-                double num8 = 10.0;
-                double num9 = t - 1;
-                t = num9;
-                return (num5 * (num6 * Math.Pow(num7, num8 * num9) * Math.Sin((((t * d) - num3) * TWO_PI) / num4)) + b);
+                return (-0.5 * (a * Math.Pow(2.0, 10.0 * (t -= 1)) * Math.Sin((((t * d) - s) * TWO_PI) / p)) + b);
             }
-            double num10 = num2;
-            double num11 = 2.0;
-            double num12 = -10.0;
-            double num13 = t - 1.0;
-            t = num13;
-            return ((((num10 * Math.Pow(num11, num12 * num13) * Math.Sin((((t * d) - num3) * TWO_PI) / num4)) * 0.5) + c) + b);
+            return ((((a * Math.Pow(2.0, -10.0 * (t -= 1.0)) * Math.Sin((((t * d) - s) * TWO_PI) / p)) * 0.5) + c) + b);
         }
 
         public static double EaseOut(double t, double b, double c, double d)
         {
-            double num2;
-            double num3;
-            double num = num2 = 0.0;
-            double num4 = d * 0.3;
+            double s;
+            double a = 0.0;
+            double p = d * 0.3;
             if (t == 0.0)
             {
                 return b;
@@ -320,16 +237,16 @@ namespace Easing
             {
                 return b + c;
             }
-            if (num2 <= Math.Abs(c))
+            if (a <= Math.Abs(c))
             {
-                num2 = c;
-                num3 = num4 / 4.0;
+                a = c;
+                s = p / 4.0;
             }
             else
             {
-                num3 = (num4 / TWO_PI) * Math.Asin(c / num2);
+                s = (p / TWO_PI) * Math.Asin(c / a);
             }
-            return ((((num2 * Math.Pow(2.0, -10.0 * t) * Math.Sin((((t * d) - num3) * TWO_PI) / num4)) + c) + b));
+            return ((((a * Math.Pow(2.0, -10.0 * t) * Math.Sin((((t * d) - s) * TWO_PI) / p)) + c) + b));
         }
 
         /// <summary>
@@ -350,27 +267,22 @@ namespace Easing
             {
                 p = d * 0.3;
             }
-            double num;
+            double s;
             if (a <= Math.Abs(c))
             {
                 a = c;
-                num = p / 4.0;
+                s = p / 4.0;
             }
             else
             {
-                num = ((p / TWO_PI) * Math.Asin(c / a));
+                s = ((p / TWO_PI) * Math.Asin(c / a));
             }
-            double num3 = a;
-            double num4 = 2.0;
-            double num5 = 10.0;
-            double num6 = t - 1;
-            t = num6;
-            return (-(num3 * Math.Pow(num4, num5 * num6) * Math.Sin((((t * d) - num) * TWO_PI) / p)) + b);
+            return (-(a * Math.Pow(2.0, 10.0 * (t -= 1)) * Math.Sin((((t * d) - s) * TWO_PI) / p)) + b);
         }
 
         public static double EaseInOut(double t, double b, double c, double d, double a, double p)
         {
-            double num;
+            double s;
             if (t == 0.0)
             {
                 return b;
@@ -386,33 +298,22 @@ namespace Easing
             if (a <= Math.Abs(c))
             {
                 a = c;
-                num = p / 4.0;
+                s = p / 4.0;
             }
             else
             {
-                num = ((p / TWO_PI) * Math.Asin(c / a));
+                s = ((p / TWO_PI) * Math.Asin(c / a));
             }
             if (t < 1.0)
             {
-                double num3 = -0.5;
-                double num4 = a;
-                double num5 = 2.0;
-                double num6 = 10.0;
-                double num7 = t - 1;
-                t = num7;
-                return (num3 * (num4 * Math.Pow(num5, num6 * num7) * Math.Sin((((t * d) - num) * TWO_PI) / p)) + b);
+                return (-0.5 * (a * Math.Pow(2.0, 10.0 * (t -= 1)) * Math.Sin((((t * d) - s) * TWO_PI) / p)) + b);
             }
-            double num8 = a;
-            double num9 = 2.0;
-            double num10 = -10.0;
-            double num11 = t - 1;
-            t = num11;
-            return (((((num8 * Math.Pow(num9, num10 * num11) * Math.Sin((((t * d) - num) * TWO_PI) / p)) * 0.5) + c) + b));
+            return (((((a * Math.Pow(2.0, -10.0 * (t -= 1)) * Math.Sin((((t * d) - s) * TWO_PI) / p)) * 0.5) + c) + b));
         }
 
         public static double EaseOut(double t, double b, double c, double d, double a, double p)
         {
-            double num;
+            double s;
             if (t == 0.0)
             {
                 return b;
@@ -428,13 +329,13 @@ namespace Easing
             if (a <= Math.Abs(c))
             {
                 a = c;
-                num = p / 4.0;
+                s = p / 4.0;
             }
             else
             {
-                num = ((p / TWO_PI) * Math.Asin(c / a));
+                s = ((p / TWO_PI) * Math.Asin(c / a));
             }
-            return ((((a * Math.Pow(2.0, -10.0 * t) * Math.Sin((((t * d) - num) * TWO_PI) / p)) + c) + b));
+            return ((((a * Math.Pow(2.0, -10.0 * t) * Math.Sin((((t * d) - s) * TWO_PI) / p)) + c) + b));
         }
     }
 
@@ -444,7 +345,6 @@ namespace Easing
     /// </summary>
     internal class Expo : Ease
     {
-        // Methods
         public static double EaseIn(double t, double b, double c, double d)
         {
             return ((t == 0.0) ? b : (((c * Math.Pow(2.0, 10.0 * ((t / d) - 1.0))) + b) - (c * 0.001)));
@@ -480,7 +380,6 @@ namespace Easing
     /// </summary>
     internal class Linear : Ease
     {
-        // Methods
         public static double EaseIn(double t, double b, double c, double d)
         {
             return (((c * t) / d) + b);
@@ -508,12 +407,9 @@ namespace Easing
     /// </summary>
     internal class Quad : Ease
     {
-        // Methods
         public static double EaseIn(double t, double b, double c, double d)
         {
-            double num = c;
-            double num2 = t /= d;
-            return (((num * num2) * t) + b);
+            return (((c * (t /= d)) * t) + b);
         }
 
         public static double EaseInOut(double t, double b, double c, double d)
@@ -523,17 +419,12 @@ namespace Easing
                 return ((((c / 2.0) * t) * t) + b);
             }
             // In the second half t is shifted to 0..1, and -(c/2)*(t*(t-2)-1) rises from c/2 to c.
-            double num = -c / 2.0;
-            double num2 = t - 1.0;
-            t = num2;
-            return ((num * ((num2 * (t - 2.0)) - 1.0)) + b);
+            return (((-c / 2.0) * (((t -= 1.0) * (t - 2.0)) - 1.0)) + b);
         }
 
         public static double EaseOut(double t, double b, double c, double d)
         {
-            double num = -c;
-            double num2 = t /= d;
-            return (((num * num2) * (t - 2.0)) + b);
+            return (((-c * (t /= d)) * (t - 2.0)) + b);
         }
     }
 
@@ -542,12 +433,9 @@ namespace Easing
     /// </summary>
     internal class Quart : Ease
     {
-        // Methods
         public static double EaseIn(double t, double b, double c, double d)
         {
-            double num = c;
-            double num2 = t /= d;
-            return (((((num * num2) * t) * t) * t) + b);
+            return (((((c * (t /= d)) * t) * t) * t) + b);
         }
 
         public static double EaseInOut(double t, double b, double c, double d)
@@ -556,18 +444,12 @@ namespace Easing
             {
                 return ((((((c / 2.0) * t) * t) * t) * t) + b);
             }
-            double num = -c / 2.0;
-            double num2 = t - 2.0;
-            t = num2;
-            return ((num * ((((num2 * t) * t) * t) - 2.0)) + b);
+            return (((-c / 2.0) * (((((t -= 2.0) * t) * t) * t) - 2.0)) + b);
         }
 
         public static double EaseOut(double t, double b, double c, double d)
         {
-            double num = -c;
-            double num2 = (t /= d) - 1.0;
-            t = num2;
-            return ((num * (((num2 * t) * t) * t - 1.0)) + b);
+            return ((-c * ((((t = (t / d) - 1.0) * t) * t) * t - 1.0)) + b);
         }
     }
 
@@ -576,12 +458,9 @@ namespace Easing
     /// </summary>
     internal class Quint : Ease
     {
-        // Methods
         public static double EaseIn(double t, double b, double c, double d)
         {
-            double num = c;
-            double num2 = t /= d;
-            return ((((((num * num2) * t) * t) * t) * t) + b);
+            return ((((((c * (t /= d)) * t) * t) * t) * t) + b);
         }
 
         public static double EaseInOut(double t, double b, double c, double d)
@@ -590,18 +469,12 @@ namespace Easing
             {
                 return (((((((c / 2.0) * t) * t) * t) * t) * t) + b);
             }
-            double num = c / 2.0;
-            double num2 = t - 2.0;
-            t = num2;
-            return ((num * (((((num2 * t) * t) * t) * t) + 2.0)) + b);
+            return (((c / 2.0) * ((((((t -= 2.0) * t) * t) * t) * t) + 2.0)) + b);
         }
 
         public static double EaseOut(double t, double b, double c, double d)
         {
-            double num = c;
-            double num2 = (t /= d) - 1.0;
-            t = num2;
-            return ((num * (((((num2 * t) * t) * t) * t) + 1.0)) + b);
+            return ((c * ((((((t = (t / d) - 1.0) * t) * t) * t) * t) + 1.0)) + b);
         }
     }
 
@@ -610,7 +483,6 @@ namespace Easing
     /// </summary>
     internal class Sine : Ease
     {
-        // Methods
         public static double EaseIn(double t, double b, double c, double d)
         {
             return ((((-c * Math.Cos((t / d) * HALF_PI)) + c) + b));
@@ -632,12 +504,9 @@ namespace Easing
     /// </summary>
     internal class Strong : Ease
     {
-        // Methods
         public static double EaseIn(double t, double b, double c, double d)
         {
-            double num = c;
-            double num2 = t /= d;
-            return ((((((num * num2) * t) * t) * t) * t) + b);
+            return ((((((c * (t /= d)) * t) * t) * t) * t) + b);
         }
 
         public static double EaseInOut(double t, double b, double c, double d)
@@ -646,18 +515,12 @@ namespace Easing
             {
                 return (((((((c / 2.0) * t) * t) * t) * t) * t) + b);
             }
-            double num = c / 2.0;
-            double num2 = t - 2.0;
-            t = num2;
-            return ((num * (((((num2 * t) * t) * t) * t) + 2.0)) + b);
+            return (((c / 2.0) * ((((((t -= 2.0) * t) * t) * t) * t) + 2.0)) + b);
         }
 
         public static double EaseOut(double t, double b, double c, double d)
         {
-            double num = c;
-            double num2 = (t /= d) - 1.0;
-            t = num2;
-            return ((num * (((((num2 * t) * t) * t) * t) + 1.0)) + b);
+            return ((c * ((((((t = (t / d) - 1.0) * t) * t) * t) * t) + 1.0)) + b);
         }
     }
 }
