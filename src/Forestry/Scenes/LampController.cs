@@ -4,19 +4,17 @@ namespace Forestry.Scenes
 
     public class LampController : MonoBehaviour
     {
-        // Fields
         public ClickObject Bat;
         public Animator oakAnimator;
         private bool night = false;
         private SpriteSwitchEvent sprSwitchEvent;
         private TouchDispatcher touch;
 
-        // Methods
         private void OnDestroy()
         {
             if (touch != null)
             {
-                touch.Touch -= new TouchDispatcher.Messager(OnTouch);
+                touch.Touch -= OnTouch;
             }
         }
 
@@ -40,7 +38,7 @@ namespace Forestry.Scenes
         private void Start()
         {
             touch = GetComponent<TouchDispatcher>();
-            touch.Touch += new TouchDispatcher.Messager(OnTouch);
+            touch.Touch += OnTouch;
             sprSwitchEvent = FindObjectOfType<SpriteSwitchEvent>();
         }
     }

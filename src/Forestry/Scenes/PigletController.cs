@@ -4,7 +4,6 @@ namespace Forestry.Scenes
 
     public class PigletController : MonoBehaviour
     {
-        // Fields
         public float Idle2Random = 0.25f;
         private Animator animator;
         private GameObject acorn;
@@ -13,7 +12,6 @@ namespace Forestry.Scenes
         private TouchDispatcher touch;
         private ObjectController objContr;
 
-        // Methods
         public void Joy()
         {
             animator.SetTrigger("Joy");
@@ -50,11 +48,11 @@ namespace Forestry.Scenes
         {
             if (touch != null)
             {
-                touch.Touch -= new TouchDispatcher.Messager(OnTouch);
+                touch.Touch -= OnTouch;
             }
             if (objContr != null)
             {
-                objContr.AnimationEvent -= new ObjectController.Messager(OnAnimationEvent);
+                objContr.AnimationEvent -= OnAnimationEvent;
             }
         }
 
@@ -73,9 +71,9 @@ namespace Forestry.Scenes
             acornScene = FindObjectOfType<AcornSceneController>();
             animator = GetComponent<Animator>();
             touch = GetComponent<TouchDispatcher>();
-            touch.Touch += new TouchDispatcher.Messager(OnTouch);
+            touch.Touch += OnTouch;
             objContr = GetComponent<ObjectController>();
-            objContr.AnimationEvent += new ObjectController.Messager(OnAnimationEvent);
+            objContr.AnimationEvent += OnAnimationEvent;
         }
 
         internal void Walk(int index, GameObject c)
