@@ -42,8 +42,7 @@ namespace Forestry.Scenes
 
         void Start()
         {
-            var gameObjectBear = GameObject.Find("Bear_river");
-            bear = gameObjectBear.gameObject.GetComponent<BeerControllerRiver>();
+            bear = GameObject.Find("Bear_river").GetComponent<BeerControllerRiver>();
             touch = GetComponent<TouchDispatcher>();
             audioManager = FindObjectOfType<AudioClipManager>();
             river = FindObjectOfType<StartRiver>();
@@ -56,7 +55,7 @@ namespace Forestry.Scenes
             // Offsets the swim track phase by a tenth per index so fish do not move in step.
             animator.Play("swimTrack", 1, 0.1f * index);
             objCrt.AnimationEvent += OnAnimationEvent;
-            bublInstance = Instantiate(bubl, bublTransform.position, bublTransform.rotation) as ParticleSystem;
+            bublInstance = Instantiate(bubl, bublTransform.position, bublTransform.rotation);
             bublInstance.transform.parent = bublTransform;
             // Bubbles are emitted only on the emission events and taps.
             bublInstance.emissionRate = 0;

@@ -78,7 +78,7 @@ namespace Forestry.Scenes
 
         bool CheckName(string name)
         {
-            return name == overColliderName ? true : false;
+            return name == overColliderName;
         }
 
     } 

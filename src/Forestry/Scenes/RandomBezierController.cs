@@ -199,11 +199,11 @@ namespace Forestry.Scenes
 			{
 				if (!d1)
 				{
-					d1 = Instantiate(debPointInstans) as GameObject;
+					d1 = Instantiate(debPointInstans);
 				}
 				if (!d2)
 				{
-					d2 = Instantiate(debPointInstans) as GameObject;
+					d2 = Instantiate(debPointInstans);
 				}
 				d1.transform.position = p2;
 				d2.transform.position = p3;
