@@ -28,7 +28,7 @@ namespace Forestry.Scenes
 				/// Set only after the first 8 second hint fires, so the first drag swaps that
 				/// generic hint for the colour hint exactly once.
 				/// </summary>
-				private bool helpBool = false;
+				private bool genericHelpShown = false;
 
 				private Help help;
 
@@ -73,7 +73,7 @@ namespace Forestry.Scenes
 						// suppressed.
 						help.Break (string.Empty);
 						help.RegisterHelp ("Help", false, true);
-						helpBool = true;
+						genericHelpShown = true;
 				}
 
 				public void AddColor (string color)
@@ -95,11 +95,11 @@ namespace Forestry.Scenes
 								}
 						}
 
-						bool val = false;
+						bool colorLeft = false;
 
 						foreach (string value in colors) {
 								if (currentColor == value) {
-										val = true;
+										colorLeft = true;
 								}
 						}
 
@@ -109,7 +109,7 @@ namespace Forestry.Scenes
 								return;
 						}
 
-						if (!val) {						
+						if (!colorLeft) {						
 								StartCoroutine ("DelayRandomazeColor");
 						}
 				}
@@ -137,9 +137,9 @@ namespace Forestry.Scenes
 						StopCoroutine ("HelpDelay");
 						help.Break ("Help");
 
-						if (helpBool) {
+						if (genericHelpShown) {
 								help.RegisterHelp (currentColor, false, true);
-								helpBool = false;
+								genericHelpShown = false;
 						}	
 				}
 
@@ -184,8 +184,8 @@ namespace Forestry.Scenes
 			}
 						// Random.Range with ints excludes the upper bound, so the index stays
 						// within colors; an empty list would throw here.
-						int color = Random.Range (0, colors.Count);
-						currentColor = colors [color];
+						int colorIndex = Random.Range (0, colors.Count);
+						currentColor = colors [colorIndex];
 						help.RegisterHelp (currentColor, false, true);
 						Debug.Log (string.Format ("Set random help color:{0}", currentColor));
 				}

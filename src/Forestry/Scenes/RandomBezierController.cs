@@ -30,8 +30,8 @@ namespace Forestry.Scenes
 		private bool playTween = true;
 
 		private bool collision;
-		private GameObject d1;
-		private GameObject d2;
+		private GameObject debugControlPoint;
+		private GameObject debugEndPoint;
 		private BezierTween bt;
 		private Transform min;
 		private Transform max;
@@ -50,8 +50,8 @@ namespace Forestry.Scenes
 			help = FindObjectOfType<Help> ();
 			// Rounding makes the first and last clips half as likely as the others; fly must not
 			// be empty.
-			int musik = Mathf.RoundToInt (Random.value * (fly.Length - 1));
-			GetComponent<AudioSource>().clip = fly[musik];
+			int clipIndex = Mathf.RoundToInt (Random.value * (fly.Length - 1));
+			GetComponent<AudioSource>().clip = fly[clipIndex];
 			GetComponent<AudioSource>().Play();
 			// The scene must hold objects named exactly "min", "max", "AttackPoint" and
 			// "Bear_Beehive".
@@ -85,10 +85,10 @@ namespace Forestry.Scenes
 
 		public void Sorting(string layer)
 		{
-			SpriteRenderer[] spr = GetComponentsInChildren<SpriteRenderer>();
-			foreach(SpriteRenderer spri in spr)
+			SpriteRenderer[] sprites = GetComponentsInChildren<SpriteRenderer>();
+			foreach(SpriteRenderer sprite in sprites)
 			{
-				spri.sortingLayerName = layer;
+				sprite.sortingLayerName = layer;
 			}
 		}
 		
@@ -197,16 +197,16 @@ namespace Forestry.Scenes
 			Vector3 p2 = new Vector3(midX, midY);
 			if (debPoint && debPointInstans != null)
 			{
-				if (!d1)
+				if (!debugControlPoint)
 				{
-					d1 = Instantiate(debPointInstans);
+					debugControlPoint = Instantiate(debPointInstans);
 				}
-				if (!d2)
+				if (!debugEndPoint)
 				{
-					d2 = Instantiate(debPointInstans);
+					debugEndPoint = Instantiate(debPointInstans);
 				}
-				d1.transform.position = p2;
-				d2.transform.position = p3;
+				debugControlPoint.transform.position = p2;
+				debugEndPoint.transform.position = p3;
 			}
 			return new Vector3[] {transform.position, p2, p3};
 		}
