@@ -90,11 +90,11 @@ namespace Forestry.Scenes
             {//"Splash0"
                 // Splash index follows the six-letter prefix, as in Splash0; a non-number throws
                 // here.
-                var d = int.Parse(param.Substring(6));
+                var splashId = int.Parse(param.Substring(6));
 
                 // Hidden fish make no splash or bubbles.
                 if (!gameObject.GetComponent<Renderer>().enabled) return;
-                river.Splash1Creat(tr.position, d);
+                river.Splash1Creat(tr.position, splashId);
                 return;
             }
 

@@ -31,10 +31,10 @@ namespace Forestry.Scenes
 
 		private void OnTouchUpDrawPoint ()
 		{
-			Vector3 m = Camera.main.ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, Input.mousePosition.y, 0));
+			Vector3 upMousePos = Camera.main.ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, Input.mousePosition.y, 0));
 			// A press and release within 0.17 units on both axes counts as a tap rather than a
 			// drag.
-			if (Mathf.Abs (touchMousePos.x - m.x) < 0.17f && Mathf.Abs (touchMousePos.y - m.y) < 0.17f)
+			if (Mathf.Abs (touchMousePos.x - upMousePos.x) < 0.17f && Mathf.Abs (touchMousePos.y - upMousePos.y) < 0.17f)
 				OnTouch ();
 		}
 
@@ -78,15 +78,15 @@ namespace Forestry.Scenes
 			string objName = args[1];
 			
 			GameObject go = GameObject.Find( objName );
-			TouchDispatcher t = null;
+			TouchDispatcher targetTouch = null;
 			if( go != null ){
-				t = go.GetComponent<TouchDispatcher>();
+				targetTouch = go.GetComponent<TouchDispatcher>();
 			}else{
 				Debug.LogWarning( "Объект не найден на сцене "+objName );
 				Debug.Break();
 			}
-			if( t != null ){
-				t.OnTouch();
+			if( targetTouch != null ){
+				targetTouch.OnTouch();
 			}else{
 				Debug.LogWarning( "Объект должен иметь компонент TouchDispather "+objName );
 				Debug.Break();

@@ -60,10 +60,10 @@ namespace Forestry.Scenes
         {
             if (args[0] == "target")
             {
-                var obj = GameObject.Find(args[1]);
+                var targetObject = GameObject.Find(args[1]);
                 // Only the position at call time is stored; later movement of that object is not
                 // followed.
-                overtarget = obj.transform.position;
+                overtarget = targetObject.transform.position;
             }
             if (args[0] == "tostart")
             {

@@ -76,10 +76,10 @@ namespace Forestry.Scenes
             objContr.AnimationEvent += OnAnimationEvent;
         }
 
-        internal void Walk(int index, GameObject c)
+        internal void Walk(int index, GameObject acornToEat)
         {
             // Only one acorn is tracked, so a second Walk before Eat replaces it.
-            acorn = c;
+            acorn = acornToEat;
             animator.SetTrigger("Walk" + index);
             help.Break(string.Empty);
         }

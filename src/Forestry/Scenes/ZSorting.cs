@@ -19,9 +19,9 @@ namespace Forestry.Scenes
 			sorting = gameObject.AddComponent<Sorting>();
 		}
 
-		private void OnSorting ( float f ) 
+		private void OnSorting ( float targetY ) 
 		{
-			if( transform.position.y > f )
+			if( transform.position.y > targetY )
 			{
 				// The first call always applies a layer; later calls apply one only when the side
 				// flips, avoiding a change every frame.

@@ -11,7 +11,7 @@ namespace Forestry.Scenes
 		
 		public Transform target;
 
-		public delegate void Messager ( float f );
+		public delegate void Messager ( float targetY );
 		/// <summary>
 		/// Static event, so every ZSorting in the scene shares one target.
 		/// </summary>
