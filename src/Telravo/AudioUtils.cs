@@ -7,7 +7,7 @@ namespace Telravo
 {
     public static class AudioUtils
     {
-        private static Action<Task> EmitAudio = (t) =>
+        private static Action<Task> DestroyAudioObject = (t) =>
         {
             var go = t.has[ "obj" ] as GameObject;
             if (go != null)
@@ -18,15 +18,15 @@ namespace Telravo
 
         public static void PlayOneShotAudio2D(AudioClip audio, float volume, bool dontDestroy = false)
         {
-            GameObject obj = new GameObject("One Shot Audio", typeof(AudioSource));
+            GameObject audioObject = new GameObject("One Shot Audio", typeof(AudioSource));
             if (dontDestroy)
             {
-                obj.AddComponent<DontDestroyOnLoaded>();
+                audioObject.AddComponent<DontDestroyOnLoaded>();
             }
 
-            AudioSource sourse = obj.GetComponent<AudioSource>();
+            AudioSource sourse = audioObject.GetComponent<AudioSource>();
 
-            PlayAudio(sourse, audio, volume, obj);
+            PlayAudio(sourse, audio, volume, audioObject);
         }
 
         public static void PlayOneShotAudio2D(Serialized.AudioAsset audioAsset, float volume, bool dontDestroy = false)
@@ -36,26 +36,25 @@ namespace Telravo
                 return;
             }
 
-            GameObject obj = new GameObject("One Shot Audio with Mixer", typeof(AudioSource));
+            GameObject audioObject = new GameObject("One Shot Audio with Mixer", typeof(AudioSource));
             if (dontDestroy)
             {
-                obj.AddComponent<DontDestroyOnLoaded>();
+                audioObject.AddComponent<DontDestroyOnLoaded>();
             }
 
-            AudioSource sourse = obj.GetComponent<AudioSource>();
+            AudioSource sourse = audioObject.GetComponent<AudioSource>();
             sourse.outputAudioMixerGroup = audioAsset.GetSettingAsset().GetValue<AudioMixerGroup>(audioAsset.filedName);
 
-            PlayAudio(sourse, audioAsset.clip, volume, obj);
+            PlayAudio(sourse, audioAsset.clip, volume, audioObject);
         }
 
         public static AudioClip GetLocalizationClip( AudioClip sourseClip, string resourse )
         {
-            var s = sourseClip.name.Split('_');
-            var pather = s[0] + "_" + LocalizationManager.location;
-            var path = resourse + "/" + pather;
+            var nameParts = sourseClip.name.Split('_');
+            var fileName = nameParts[0] + "_" + LocalizationManager.location;
+            var path = resourse + "/" + fileName;
 
-            var resClip = Resources.Load<AudioClip>(path);
-            return resClip;
+            return Resources.Load<AudioClip>(path);
         }
 
         public static void PlayLocalizationOneShotAudio2D(Serialized.LocalizationAudioAsset audioAsset, float volume, bool dontDestroy = false)
@@ -65,35 +64,35 @@ namespace Telravo
                 return;
             }
 
-            GameObject obj = new GameObject("One Shot Localization Audio with Mixer", typeof(AudioSource));
+            GameObject audioObject = new GameObject("One Shot Localization Audio with Mixer", typeof(AudioSource));
             if (dontDestroy)
             {
-                obj.AddComponent<DontDestroyOnLoaded>();
+                audioObject.AddComponent<DontDestroyOnLoaded>();
             }
 
-            AudioSource sourse = obj.GetComponent<AudioSource>();
+            AudioSource sourse = audioObject.GetComponent<AudioSource>();
             sourse.outputAudioMixerGroup = audioAsset.GetSettingAsset().GetValue<AudioMixerGroup>(audioAsset.filedName);
 
             var lockalizationClip = GetLocalizationClip( audioAsset.clip, audioAsset.GetSettingAsset().GetValueString("localization_audio_resourse" + audioAsset.filedName));
             if ( lockalizationClip != null )
             {
-                PlayAudio(sourse, lockalizationClip, volume, obj);
+                PlayAudio(sourse, lockalizationClip, volume, audioObject);
             }
             else
             {
-                MonoBehaviour.Destroy(obj);
+                MonoBehaviour.Destroy(audioObject);
             }
         }
 
-        private static void PlayAudio(AudioSource sourse, AudioClip audio, float volume, GameObject obj)
+        private static void PlayAudio(AudioSource sourse, AudioClip audio, float volume, GameObject audioObject)
         {
             if (AudioManager.gameAudioMute)
             {
-                MonoBehaviour.Destroy(obj);
+                MonoBehaviour.Destroy(audioObject);
                 return;
             }
 
-            if (audio == null || sourse == null || obj == null)
+            if (audio == null || sourse == null || audioObject == null)
             {
                 return;
             }
@@ -105,9 +104,9 @@ namespace Telravo
             sourse.spatialBlend = 0;
 
             Hashtable has = new Hashtable();
-            has["obj"] = obj;
+            has["obj"] = audioObject;
 
-            Singleton<TaskManager>.Instance.AddTask(new Task("one shot audio", has), audio.length, EmitAudio, true, null);
+            Singleton<TaskManager>.Instance.AddTask(new Task("one shot audio", has), audio.length, DestroyAudioObject, true, null);
 
             sourse.Play();
         }

@@ -6,10 +6,10 @@ namespace Telravo
     {
         public static float GetCameraWoldSpaceWidth(Camera camera)
         {
-            var a = camera.ScreenToWorldPoint(Vector3.zero);
-            var b = camera.ScreenToWorldPoint(new Vector3(camera.pixelWidth, 0, 0));
+            var left = camera.ScreenToWorldPoint(Vector3.zero);
+            var right = camera.ScreenToWorldPoint(new Vector3(camera.pixelWidth, 0, 0));
 
-            return b.x - a.x;
+            return right.x - left.x;
         }
     }
 }

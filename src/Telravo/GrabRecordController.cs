@@ -40,15 +40,15 @@ namespace Telravo
 
                 actionDelay = Time.realtimeSinceStartup;
 
-                GameObject obj = GameObject.Find(action.objectName);
-                if (obj != null)
+                GameObject target = GameObject.Find(action.objectName);
+                if (target != null)
                 {
-                    Component[] comp = obj.GetComponents<MonoBehaviour>();
+                    Component[] components = target.GetComponents<MonoBehaviour>();
 
                     List<ITouch2D> itouchList = new List<ITouch2D>();
                     List<IDrag2D> idragList = new List<IDrag2D>();
 
-                    foreach (var c in comp)
+                    foreach (var c in components)
                     {
                         if (c is ITouch2D)
                         {

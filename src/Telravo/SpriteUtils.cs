@@ -17,16 +17,16 @@ namespace Telravo
                 throw new ArgumentNullException("sprite");
             }
 
-            var newText = new Texture2D((int)sprite.textureRect.width, (int)sprite.textureRect.height);
+            var texture = new Texture2D((int)sprite.textureRect.width, (int)sprite.textureRect.height);
             var pixels = sprite.texture.GetPixels((int)sprite.textureRect.x,
                                                   (int)sprite.textureRect.y,
                                                   (int)sprite.textureRect.width,
                                                   (int)sprite.textureRect.height);
-            newText.SetPixels(pixels);
+            texture.SetPixels(pixels);
             // Apply uploads the pixels; without it the new texture would not show them.
-            newText.Apply();
+            texture.Apply();
 
-            return newText;
+            return texture;
         }
     }
 }
