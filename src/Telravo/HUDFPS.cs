@@ -10,7 +10,7 @@ namespace Telravo
         private float accum;
         private int frames;
         private float timeleft;
-        private Text  t;
+        private Text  label;
 
         /// <summary>
         /// Outside debug builds the object destroys itself, so the counter never appears in
@@ -20,9 +20,9 @@ namespace Telravo
         {
             if(Debug.isDebugBuild)
             {
-                t = GetComponent<Text>();
+                label = GetComponent<Text>();
 
-                if(t == null)
+                if(label == null)
                 {
                     Debug.Log("UtilityFramesPerSecond needs a UI.Text component!");
                     enabled = false;
@@ -61,22 +61,20 @@ namespace Telravo
             {
                 float fps    = accum/frames;
                 // Shows the measured rate and the target rate, e.g. "58:60".
-                string format = string.Format("{0:F0}:{1}", fps, Application.targetFrameRate);
-
-                t.text = format;
+                label.text = string.Format("{0:F0}:{1}", fps, Application.targetFrameRate);
 
                 // Below 10 shows red, below 30 yellow, otherwise green.
                 if(fps < 10)
                 {
-                    t.color = Color.red;
+                    label.color = Color.red;
                 }
                 else if(fps < 30)
                 {
-                    t.color = Color.yellow;
+                    label.color = Color.yellow;
                 }
                 else
                 {
-                    t.color = Color.green;
+                    label.color = Color.green;
                 }
 
                 timeleft = updateInterval;

@@ -183,8 +183,7 @@ namespace Telravo
             if (LocalizationManager.localizationFiles.ContainsKey(parsed[0]) == false)
             {
                 // Добавить локализацию в словарь
-                LocalizationFile file = LocalizationFile.GetFile(parsed[0]);
-                LocalizationManager.localizationFiles[parsed[0]] = file;
+                LocalizationManager.localizationFiles[parsed[0]] = LocalizationFile.GetFile(parsed[0]);
             }
 
             LocalizationFile localization_file = LocalizationManager.localizationFiles[parsed[0]];
@@ -194,15 +193,15 @@ namespace Telravo
             }
 
             // Найти значение
-            foreach (LocalizationJsonNode value in localization_file.nodes)
+            foreach (LocalizationJsonNode node in localization_file.nodes)
             {
-                if (value.tag == parsed[1])
+                if (node.tag == parsed[1])
                 {
-                    if (string.IsNullOrEmpty(value.value))
+                    if (string.IsNullOrEmpty(node.value))
                     {
                         return "?Empty";
                     }
-                    return value.value;
+                    return node.value;
                 }
             }
 

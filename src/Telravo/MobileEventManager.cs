@@ -95,7 +95,7 @@ namespace Telravo
             {
                 // Listeners whose target was destroyed are removed before delivery, since Unity's
                 // null check also matches destroyed objects.
-                int removeEvent = listenerDelegates[e.GetType()].RemoveAll(x => x.target == null);
+                listenerDelegates[e.GetType()].RemoveAll(x => x.target == null);
 
                 foreach(EventObject item in list.ToArray())
                 {
@@ -106,19 +106,19 @@ namespace Telravo
 
         private void Update()
         {
-            float max = 0;
+            float elapsed = 0;
 
             while(eventsQueue.Count > 0)
             {
                 // Time.deltaTime is the same for every event in a frame, so this caps the count:
                 // at 0.004 s three events run, at 0.016 s one; the rest wait.
-                if(max > 0.01f) // Лимит на кадр 10МС
+                if(elapsed > 0.01f) // Лимит на кадр 10МС
                 {
                     return;
                 }
 
                 TriggerEvent(eventsQueue.Dequeue());
-                max += Time.deltaTime;
+                elapsed += Time.deltaTime;
             }
         }
     }

@@ -26,18 +26,18 @@ namespace Telravo.Soomla
                 return new TimeSpan();
             }
             
-            string[] values = value.Split(new char[] { '|' });
+            string[] parts = value.Split(new char[] { '|' });
 
-            TimeSpan timeSpan = new TimeSpan();
-            TimeSpan.TryParse(values[0], out timeSpan);
+            TimeSpan savedTimer = new TimeSpan();
+            TimeSpan.TryParse(parts[0], out savedTimer);
 
-            DateTime datetime = new DateTime();
-            DateTime.TryParse(values[1], out datetime);
+            DateTime savedAt = new DateTime();
+            DateTime.TryParse(parts[1], out savedAt);
 
-            TimeSpan timeDifference = (DateTime.Now - datetime);
+            TimeSpan timeDifference = (DateTime.Now - savedAt);
             // Saved time minus elapsed time, e.g. 10 min saved 4 min ago gives 6 min; the result
             // goes negative after expiry.
-            return (timeSpan - timeDifference);
+            return (savedTimer - timeDifference);
         }
 
     }
