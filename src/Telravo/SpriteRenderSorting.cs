@@ -8,7 +8,7 @@ namespace Telravo
     {
         private SpriteRenderer[] child_sprite_renders;
         private SpriteRenderer this_sprite_render;
-        private string current_sorting_layer;
+        private string default_sorting_layer;
 
         private void Start()
         {
@@ -18,31 +18,31 @@ namespace Telravo
             child_sprite_renders = GetComponentsInChildren<SpriteRenderer>();
 
             // Remembers the starting layer so SortDefault can restore it.
-            current_sorting_layer = this_sprite_render.sortingLayerName;
+            default_sorting_layer = this_sprite_render.sortingLayerName;
         }
 
-        public void SortToLayer(string levelName)
+        public void SortToLayer(string layerName)
         {
-            this_sprite_render.sortingLayerName = levelName;
+            this_sprite_render.sortingLayerName = layerName;
 
             foreach(var child_sprite_render in child_sprite_renders)
             {
-                child_sprite_render.sortingLayerName = levelName;
+                child_sprite_render.sortingLayerName = layerName;
             }
         }
 
         /// <summary>
         /// Only this renderer changes; children keep their own layer and order.
         /// </summary>
-        public void SortToLayerAndOrder(string levelName, int order)
+        public void SortToLayerAndOrder(string layerName, int order)
         {
-            this_sprite_render.sortingLayerName = levelName;
+            this_sprite_render.sortingLayerName = layerName;
             this_sprite_render.sortingOrder = order;
         }
 
         public void SortDefault()
         {
-            SortToLayer(current_sorting_layer);
+            SortToLayer(default_sorting_layer);
         }
 
     }

@@ -11,16 +11,16 @@ namespace Telravo
         public Dictionary<string, Sprite> sprite_collection = new Dictionary<string, Sprite>();
 
         private SpriteRenderer this_sprite_render;
-        private Sprite current_sprite;
+        private Sprite default_sprite;
 
         private void Awake()
         {
             if(collection != null)
             {
-                foreach(var dictionaty in collection)
+                foreach(var entry in collection)
                 {
                     // Duplicate keys in collection make Dictionary.Add throw during Awake.
-                    sprite_collection.Add(dictionaty.key, dictionaty.sprite);
+                    sprite_collection.Add(entry.key, entry.sprite);
                 }
             }
         }
@@ -30,7 +30,7 @@ namespace Telravo
             this_sprite_render = GetComponent<SpriteRenderer>();
 
             // The sprite present at Start is the default that SwitchToDefault restores.
-            current_sprite = this_sprite_render.sprite;
+            default_sprite = this_sprite_render.sprite;
         }
 
         public void SwichSprite(string key)
@@ -41,7 +41,7 @@ namespace Telravo
 
         public void SwitchToDefault()
         {
-            this_sprite_render.sprite = current_sprite;
+            this_sprite_render.sprite = default_sprite;
         }
 
         [System.Serializable]

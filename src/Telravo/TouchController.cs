@@ -9,7 +9,7 @@ namespace Telravo
 		public bool touchDisable = false;
 		private List<IDrag2D> dragingList = null;
 		private bool touchMove;
-		private float timer;
+		private float lastTouchTime;
 		public delegate void TouchDelegate(Vector2 input);
 		public delegate void TouchIDrag2DDelegate(Vector2 input, string objName);
 		public delegate void TouchITouch2DDelegate(Vector2 input, string objectName);
@@ -50,52 +50,52 @@ namespace Telravo
 				OnBackButton();
 		}
 
-		public void CallOnTouchBegine(Vector2 input, ITouch2D[] obj)
+		public void CallOnTouchBegine(Vector2 input, ITouch2D[] targets)
 		{
       // Every touch and drag call resets the idle timer first.
       CallOnWaitForTouch();
-			foreach (var item in obj)
+			foreach (var item in targets)
 			{
 				item.OnTouchBegin(input);
 			}
 
 			// Only the first object's name is reported; the array must not be empty.
 			if (OnTouchBegine != null)
-				OnTouchBegine(input, obj[0].GetObject().name);
+				OnTouchBegine(input, targets[0].GetObject().name);
 		}
 
-		public void CallOnTouchEnded(Vector2 input, ITouch2D[] obj)
+		public void CallOnTouchEnded(Vector2 input, ITouch2D[] targets)
 		{
 			CallOnWaitForTouch();
-			foreach (var item in obj)
+			foreach (var item in targets)
 			{
 				item.OnTouchEnded(input);
 			}
 
 			if (OnTouchEnded != null)
-				OnTouchEnded(input, obj[0].GetObject().name);
+				OnTouchEnded(input, targets[0].GetObject().name);
 		}
 
-		public void CallOnDrag(Vector2 input, IDrag2D[] obj)
+		public void CallOnDrag(Vector2 input, IDrag2D[] targets)
 		{
 			CallOnWaitForTouch();
-			foreach (var item in obj)
+			foreach (var item in targets)
 			{
 				item.OnDrag(input);
 			}
 			if (OnDrag != null)
-				OnDrag(input, obj[0].GetObject().name);
+				OnDrag(input, targets[0].GetObject().name);
 		}
 
-		public void CallOnDragEnded(Vector2 input, IDrag2D[] obj)
+		public void CallOnDragEnded(Vector2 input, IDrag2D[] targets)
 		{
 			CallOnWaitForTouch();
-			foreach (var item in obj)
+			foreach (var item in targets)
 			{
 				item.OnDragEnded(input);
 			}
 			if (OnDragEnded != null)
-				OnDragEnded(input, obj[0].GetObject().name);
+				OnDragEnded(input, targets[0].GetObject().name);
 			// Clearing the list ends the drag so further moves no longer call OnDrag.
 			dragingList = null;
 		}
@@ -104,15 +104,15 @@ namespace Telravo
 		{
 			// Duration is seconds since the previous touch event of any kind; realtime is used so
 			// time scale does not affect it.
-			float duration = Time.realtimeSinceStartup - timer;
+			float duration = Time.realtimeSinceStartup - lastTouchTime;
 			if (OnWaitForTouch != null)
 				OnWaitForTouch(duration);
-			timer = Time.realtimeSinceStartup;
+			lastTouchTime = Time.realtimeSinceStartup;
 		}
 
 		void Start()
 		{
-			timer = Time.realtimeSinceStartup;
+			lastTouchTime = Time.realtimeSinceStartup;
 		}
 
 		void Update()
@@ -160,34 +160,34 @@ namespace Telravo
 						{
 							// All behaviours on the hit collider are checked, so one object can be
 							// both touchable and draggable.
-							Component[] list = hit.collider.GetComponents<MonoBehaviour>();
-							List<ITouch2D> TouchTmp = new List<ITouch2D>();
-							List<IDrag2D> DragTmp = new List<IDrag2D>();
-							foreach (var item in list)
+							Component[] components = hit.collider.GetComponents<MonoBehaviour>();
+							List<ITouch2D> touchTargets = new List<ITouch2D>();
+							List<IDrag2D> dragTargets = new List<IDrag2D>();
+							foreach (var item in components)
 							{
 								if (item is ITouch2D)
-									TouchTmp.Add(item as ITouch2D);
+									touchTargets.Add(item as ITouch2D);
 								if (item is IDrag2D)
-									DragTmp.Add(item as IDrag2D);
+									dragTargets.Add(item as IDrag2D);
 							}
-							if (TouchTmp.Count > 0)
+							if (touchTargets.Count > 0)
 							{
 								if (myTouch.phase == TouchPhase.Began)
 								{
-									CallOnTouchBegine(Camera.main.ScreenToWorldPoint(myTouch.position), TouchTmp.ToArray());
+									CallOnTouchBegine(Camera.main.ScreenToWorldPoint(myTouch.position), touchTargets.ToArray());
 								}
 
 								if (myTouch.phase == TouchPhase.Ended)
 								{
-									CallOnTouchEnded(Camera.main.ScreenToWorldPoint(myTouch.position), TouchTmp.ToArray());
+									CallOnTouchEnded(Camera.main.ScreenToWorldPoint(myTouch.position), touchTargets.ToArray());
 								}
 							}
 
 							// A drag only starts on Began; Moved then forwards to this stored list
 							// until release clears it.
-							if (DragTmp.Count > 0 && myTouch.phase == TouchPhase.Began)
+							if (dragTargets.Count > 0 && myTouch.phase == TouchPhase.Began)
 							{
-								dragingList = DragTmp;
+								dragingList = dragTargets;
 							}
 						}
 					}
