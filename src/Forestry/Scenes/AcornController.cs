@@ -4,7 +4,6 @@ namespace Forestry.Scenes
 
     public class AcornController : MonoBehaviour
     {
-        // Fields
         public Animator animator;
         public GameObject oakAcorn;
         public int id;
@@ -12,7 +11,6 @@ namespace Forestry.Scenes
         private PigletController piglet;
         private TouchDispatcher touch;
 
-        // Methods
         internal void Fall()
         {
             animator.SetTrigger("Fall");

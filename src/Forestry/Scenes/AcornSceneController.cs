@@ -5,7 +5,6 @@ namespace Forestry.Scenes
 
     public class AcornSceneController : MonoBehaviour
     {
-        // Fields
         public AcornController[] acorns;
         public BoarAcornController boar;
         private int eatCount;
@@ -17,7 +16,6 @@ namespace Forestry.Scenes
         internal bool hit = true;
         public PigletController piglet;
 
-        // Methods
         internal void EatAcorn()
         {
             this.eatCount++;

@@ -4,12 +4,10 @@ namespace Forestry.Scenes
 
     public class AcornTap : MonoBehaviour
     {
-        // Fields
         public string parameter;
         private Animator animator;
         private TouchDispatcher touch;
 
-        // Methods
         private void OnDestroy()
         {
             if (touch != null)

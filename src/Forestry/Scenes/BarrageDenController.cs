@@ -5,7 +5,6 @@ namespace Forestry.Scenes
 
     public class BarrageDenController : MonoBehaviour
     {
-        // Fields
         public GameObject gutter;
         public GameObject vederko;
         public GameObject beaver;
@@ -36,7 +35,6 @@ namespace Forestry.Scenes
         private int w = 1;
         private Help help;
 
-        // Methods
         private void OnAnimationEvent(string param)
         {
             if (param == "IdleRandome")

@@ -4,7 +4,6 @@ namespace Forestry.Scenes
 
     public class BoarAcornController : MonoBehaviour
     {
-        // Fields
         public float idle2Randome = 0.5f;
         public Animator oakAnimator;
         public ClickObject owl;
@@ -15,7 +14,6 @@ namespace Forestry.Scenes
         private TouchDispatcher touch;
         private ObjectController objContr;
 
-        // Methods
         internal void Joy()
         {
             animator.SetTrigger("Joy");
