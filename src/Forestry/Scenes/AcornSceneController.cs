@@ -23,7 +23,7 @@ namespace Forestry.Scenes
             if (this.eatCount == this.acorns.Length)
             {
                 this.piglet.Joy();
-                ((Component)this.piglet).GetComponent<ObjectController>().CallExitScene();
+                this.piglet.GetComponent<ObjectController>().CallExitScene();
                 this.hit = false;
             }
             else

@@ -75,8 +75,7 @@ namespace Forestry.Scenes
 			if( param == "WalkEnd" )
 			{
 				if (currentBranch != null) {
-					string idle = currentBranch.cutBranchParametr;
-					animator.SetBool (idle, true);
+					animator.SetBool (currentBranch.cutBranchParametr, true);
 				} else {
 					Debug.LogError( "Текущая ветка не найденна");
 				}
@@ -165,14 +164,10 @@ namespace Forestry.Scenes
 			collider2.enabled = false;
 			brachGetSlipp = false;
 			if (branchName1 != string.Empty) {
-				GameObject GO = GameObject.Find (branchName1);
-				BranchController BC = GO.GetComponent<BranchController> ();
-				BC.cutEnable = true;
+				GameObject.Find (branchName1).GetComponent<BranchController> ().cutEnable = true;
 			}
 			if (branchName2 != string.Empty) {
-				GameObject GO = GameObject.Find (branchName2);
-				BranchController BC = GO.GetComponent<BranchController> ();
-				BC.cutEnable = true;
+				GameObject.Find (branchName2).GetComponent<BranchController> ().cutEnable = true;
 			}
 		}
 

@@ -44,7 +44,7 @@ namespace Forestry.Scenes
 			// for every index below numberBee.
 			if (beeCount < numberBee)
 			{
-				GameObject _bee = Instantiate(bee, spawnPoint.position, Quaternion.identity) as GameObject;
+				GameObject _bee = Instantiate(bee, spawnPoint.position, Quaternion.identity);
 				_bee.GetComponent<RandomBezierController>().Sorting("s" + beeCount);
 				_bee.name += beeCount;
 				beeCount++;

@@ -46,7 +46,6 @@ namespace Forestry.Scenes
 		{
 			help = FindObjectOfType<Help> ();
 			touch = GetComponent<TouchDispatcher> ();
-			touch = GetComponent<TouchDispatcher> ();
 			touch.Touch += OnTouch;
 		}
 
@@ -68,7 +67,7 @@ namespace Forestry.Scenes
 		public void DeleteThis ()
 		{
 			Vector3 pos = transform.TransformPoint (Vector3.zero);
-			GameObject go = Instantiate (gameObject, pos, transform.rotation)as GameObject;
+			GameObject go = Instantiate (gameObject, pos, transform.rotation);
 			go.transform.position += new Vector3 (0, 0, -0.5f);
 			go.GetComponent<Collider2D>().enabled = true;
 			var drag = go.AddComponent<BranchDrag> ();

@@ -215,8 +215,7 @@ namespace Forestry.Scenes
 		{
 			if( args[0] == "target" )
 			{
-				GameObject o = GameObject.Find( args[1] );
-				endPos = o.transform;
+				endPos = GameObject.Find( args[1] ).transform;
 				currentTriggerEnd = endPos.gameObject;
 			}
 		}

@@ -87,7 +87,7 @@ namespace Forestry.Scenes
 					}
 				else
 						{
-						GameObject l = Instantiate (line)as GameObject;
+						GameObject l = Instantiate (line);
 						l.transform.position = new Vector3 (oldDragPos.x, oldDragPos.y, 0);
 						Vector3 dir = new Vector3 (dragPos.x, dragPos.y, 0) - l.transform.position;
 						l.transform.rotation = Quaternion.LookRotation (dir);
@@ -171,7 +171,7 @@ namespace Forestry.Scenes
 			if (coll.name == "FinishObj") {
 				drag = false;
 				finishDraw = true;
-				_finish = Instantiate (finish)as GameObject;
+				_finish = Instantiate (finish);
 				_finish.transform.position = tr.position;
 				if (debug)
 					GameObject.Find ("Point" + pointPath).GetComponent<Renderer> ().enabled = true;
@@ -191,7 +191,7 @@ namespace Forestry.Scenes
 			stop = true;
 			drag = false;
 			sprSwitchEvent.OnSwitch ("Red");
-			_wrong = Instantiate (wrong)as GameObject;
+			_wrong = Instantiate (wrong);
 			_wrong.transform.position = tr.position;
 			try{
 				// With no segment drawn yet the index is -1 and throws; the catch leaves the
