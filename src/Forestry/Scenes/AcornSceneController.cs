@@ -53,9 +53,9 @@ namespace Forestry.Scenes
             for (int i = 0; i < array.Length; i++)
             {
                 int j = random.Next(i, array.Length);
-                T local = array[i];
+                T temp = array[i];
                 array[i] = array[j];
-                array[j] = local;
+                array[j] = temp;
             }
         }
 

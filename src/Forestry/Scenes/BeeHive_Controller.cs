@@ -44,9 +44,9 @@ namespace Forestry.Scenes
 			// for every index below numberBee.
 			if (beeCount < numberBee)
 			{
-				GameObject _bee = Instantiate(bee, spawnPoint.position, Quaternion.identity);
-				_bee.GetComponent<RandomBezierController>().Sorting("s" + beeCount);
-				_bee.name += beeCount;
+				GameObject newBee = Instantiate(bee, spawnPoint.position, Quaternion.identity);
+				newBee.GetComponent<RandomBezierController>().Sorting("s" + beeCount);
+				newBee.name += beeCount;
 				beeCount++;
 				StartCoroutine(CreatBeeTime());
 			}

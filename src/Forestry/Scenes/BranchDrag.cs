@@ -128,14 +128,14 @@ namespace Forestry.Scenes
 			// Random landing offset up to radius around endPos: x from -0.03 to 0.27, y from 0 to
 			// 0.3.
 			Vector3 to = endPos.position + new Vector3((Random.value - 0.1f) * radius, Random.value * radius, 0 );
-			float avHE = Mathf.Lerp( tr.position.x, to.x, 0.5f );
+			float apexX = Mathf.Lerp( tr.position.x, to.x, 0.5f );
 			float dist = Vector3.Distance( tr.position, to );
 			// Arc apex sits midway in x and up to one flight distance above the landing point, so
 			// longer flights arc higher.
-			float hE = (Random.value) * dist + to.y;
-			Vector3 hP = new Vector3( avHE, hE, 0 );
+			float apexY = (Random.value) * dist + to.y;
+			Vector3 apex = new Vector3( apexX, apexY, 0 );
 			// 500/100 is integer division, giving a flight time of 5.
-			bt.StartTween( tr.position, hP, to, 500/100, false );
+			bt.StartTween( tr.position, apex, to, 500/100, false );
 			try{
 				GetComponent<SortingDrag>().Sorting("Top");
 			}catch{}

@@ -127,8 +127,8 @@ namespace Forestry.Scenes
 
 		float GetPositiveDistanseY ()
 		{
-			float temp = GetMousePositionToWorld ().y - touchMousePosition.y;
-			return temp > 0 ? temp : 0;
+			float deltaY = GetMousePositionToWorld ().y - touchMousePosition.y;
+			return deltaY > 0 ? deltaY : 0;
 		}
 
 		float GetAbcDistanseX ()

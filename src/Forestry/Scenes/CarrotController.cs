@@ -104,7 +104,7 @@ namespace Forestry.Scenes
 
 		void OnDragEndFinish (GameObject obj)
 		{
-			BranchDrag whatobj = obj.GetComponent<BranchDrag> ();
+			BranchDrag branchDrag = obj.GetComponent<BranchDrag> ();
 			if (obj.name.StartsWith (carrotStartName))
 			{
 				obj.GetComponent<Animator> ().SetTrigger ("Put");
@@ -126,11 +126,11 @@ namespace Forestry.Scenes
 			if (obj.name.StartsWith (seedStartName))
 			{
 				// Assumes a seed's BranchDrag has an endPos whose parent carries Carrot.
-				Carrot c = whatobj.endPos.parent.GetComponent<Carrot> ();
+				Carrot c = branchDrag.endPos.parent.GetComponent<Carrot> ();
 				c.Grade1 ();
 				
 				// The bed's collider is turned off so no other seed lands there.
-				whatobj.endPos.GetComponent<Collider2D> ().enabled = false;
+				branchDrag.endPos.GetComponent<Collider2D> ().enabled = false;
 				iTween.ColorTo (obj, iTween.Hash ("a", 0, "time", 0.3f));
 				
 				ObjectController.CallSetAnimatiorTriger ("Correct");
@@ -143,7 +143,7 @@ namespace Forestry.Scenes
 
 			if (fxController != null)
 			{
-				fxController.CreatCompleteFx(whatobj.endPos.position);
+				fxController.CreatCompleteFx(branchDrag.endPos.position);
 			}
 		}
 

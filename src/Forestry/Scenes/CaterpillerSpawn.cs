@@ -56,8 +56,8 @@ namespace Forestry.Scenes {
             }
         }
 
-        public void SpawnCatBot(int _point, int cat) {
-            StartCoroutine(DelayToCreatCat(points[_point], cat));
+        public void SpawnCatBot(int point, int cat) {
+            StartCoroutine(DelayToCreatCat(points[point], cat));
         }
 
         public void Delegate(string[] args) {
@@ -70,10 +70,10 @@ namespace Forestry.Scenes {
             // The delay is 0.7 to 1 times spawnDelay, which is 0.91 to 1.3 seconds with the
             // default 1.3.
             yield return new WaitForSeconds(Random.Range(0.7f, 1f) * spawnDelay);
-            GameObject obj = Instantiate(spawn.cat[id].gameObject);
-            obj.GetComponent<BranchDrag>().endPos = endPos;
+            GameObject caterpillar = Instantiate(spawn.cat[id].gameObject);
+            caterpillar.GetComponent<BranchDrag>().endPos = endPos;
             // spawnName lets the caterpillar free this point when it leaves.
-            obj.GetComponent<CaterllarDrag>().spawnName = spawn.name;
+            caterpillar.GetComponent<CaterllarDrag>().spawnName = spawn.name;
         }
 
         public void SetBusyToSpawn(string name) {

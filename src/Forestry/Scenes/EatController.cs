@@ -45,8 +45,8 @@ namespace Forestry.Scenes
                 // 1.
                 time += Time.deltaTime * speed;
                 time = Mathf.Clamp01(time);
-                float color = (float)Easing.Cubic.EaseInOut(time, 0, 1, 1);
-                fadeColor.a = 1 - color;
+                float fade = (float)Easing.Cubic.EaseInOut(time, 0, 1, 1);
+                fadeColor.a = 1 - fade;
                 sp.material.color = fadeColor;
                 // Clamp01 guarantees time reaches exactly 1, so this exact comparison ends the
                 // fade.
