@@ -39,11 +39,11 @@ namespace Forestry.Scenes
         {
             if (touch != null)
             {
-                touch.Touch -= new TouchDispatcher.Messager(OnTouch);
+                touch.Touch -= OnTouch;
             }
             if (objContr != null)
             {
-                objContr.AnimationEvent -= new ObjectController.Messager(OnAnimationEvent);
+                objContr.AnimationEvent -= OnAnimationEvent;
             }
         }
 
@@ -52,7 +52,7 @@ namespace Forestry.Scenes
             // id selects the piglet's walk trigger, so id 2 fires "Walk2".
             piglet.Walk(id, base.gameObject);
             // Unsubscribing after the first tap sends the piglet to each acorn once.
-            touch.Touch -= new TouchDispatcher.Messager(OnTouch);
+            touch.Touch -= OnTouch;
         }
 
         private void Start()
@@ -61,7 +61,7 @@ namespace Forestry.Scenes
             GetComponent<Collider2D>().enabled = false;
             GetComponent<Renderer>().enabled = false;
             touch = GetComponent<TouchDispatcher>();
-            touch.Touch += new TouchDispatcher.Messager(OnTouch);
+            touch.Touch += OnTouch;
             objContr = GetComponent<ObjectController>();
             // When this object has no ObjectController, animation events are taken from the
             // animator's object instead.
@@ -69,7 +69,7 @@ namespace Forestry.Scenes
             {
                 objContr = animator.gameObject.GetComponent<ObjectController>();
             }
-            objContr.AnimationEvent += new ObjectController.Messager(OnAnimationEvent);
+            objContr.AnimationEvent += OnAnimationEvent;
             piglet = GameObject.Find("Piglet").GetComponent<PigletController>();
         }
     }

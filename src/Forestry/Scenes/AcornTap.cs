@@ -12,7 +12,7 @@ namespace Forestry.Scenes
         {
             if (touch != null)
             {
-                touch.Touch -= new TouchDispatcher.Messager(OnTouch);
+                touch.Touch -= OnTouch;
             }
         }
 
@@ -27,7 +27,7 @@ namespace Forestry.Scenes
             // Each tap fires the configured trigger on it.
             animator = GameObject.Find("Oak").GetComponent<Animator>();
             touch = GetComponent<TouchDispatcher>();
-            touch.Touch += new TouchDispatcher.Messager(OnTouch);
+            touch.Touch += OnTouch;
         }
     }
 }

@@ -126,23 +126,23 @@ namespace Forestry.Scenes
         {
             if (_beaver != null)
             {
-                _beaver.AnimationEvent -= new ObjectController.Messager(OnAnimationEvent);
+                _beaver.AnimationEvent -= OnAnimationEvent;
             }
             if (_vederko != null)
             {
-                _vederko.AnimationEvent -= new ObjectController.Messager(OnAnimationEvent);
+                _vederko.AnimationEvent -= OnAnimationEvent;
             }
             if (_gutter != null)
             {
-                _gutter.AnimationEvent -= new ObjectController.Messager(OnAnimationEvent);
+                _gutter.AnimationEvent -= OnAnimationEvent;
             }
             if (_water != null)
             {
-                _water.AnimationEvent -= new ObjectController.Messager(OnAnimationEvent);
+                _water.AnimationEvent -= OnAnimationEvent;
             }
             if (_fish_jump1 != null)
             {
-                _fish_jump1.AnimationEvent -= new ObjectController.Messager(OnAnimationEvent);
+                _fish_jump1.AnimationEvent -= OnAnimationEvent;
             }
         }
 
@@ -151,16 +151,16 @@ namespace Forestry.Scenes
             help = FindObjectOfType<Help>();
             // One handler serves five objects, so event names must be unique across all of them.
             _beaver = beaver.GetComponent<ObjectController>();
-            _beaver.AnimationEvent += new ObjectController.Messager(OnAnimationEvent);
+            _beaver.AnimationEvent += OnAnimationEvent;
             _vederko = vederko.GetComponent<ObjectController>();
-            _vederko.AnimationEvent += new ObjectController.Messager(OnAnimationEvent);
+            _vederko.AnimationEvent += OnAnimationEvent;
             _gutter = gutter.GetComponent<ObjectController>();
-            _gutter.AnimationEvent += new ObjectController.Messager(OnAnimationEvent);
+            _gutter.AnimationEvent += OnAnimationEvent;
 
             _water = water.GetComponent<ObjectController>();
-            _water.AnimationEvent += new ObjectController.Messager(OnAnimationEvent);
+            _water.AnimationEvent += OnAnimationEvent;
             _fish_jump1 = fish_jump1.GetComponent<ObjectController>();
-            _fish_jump1.AnimationEvent += new ObjectController.Messager(OnAnimationEvent);
+            _fish_jump1.AnimationEvent += OnAnimationEvent;
         }
     }
 }

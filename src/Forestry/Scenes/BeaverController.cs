@@ -17,7 +17,7 @@ namespace Forestry.Scenes
 			animator=GetComponent<Animator>();
 
 			touch=GetComponent<TouchDispatcher>();
-			touch.Touch += new TouchDispatcher.Messager(OnTouch);
+			touch.Touch += OnTouch;
 		
 		}
 

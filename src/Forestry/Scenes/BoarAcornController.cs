@@ -49,11 +49,11 @@ namespace Forestry.Scenes
         {
             if (touch != null)
             {
-                touch.Touch -= new TouchDispatcher.Messager(OnTouch);
+                touch.Touch -= OnTouch;
             }
             if (objContr != null)
             {
-                objContr.AnimationEvent -= new ObjectController.Messager(OnAnimationEvent);
+                objContr.AnimationEvent -= OnAnimationEvent;
             }
         }
 
@@ -85,9 +85,9 @@ namespace Forestry.Scenes
             acornScene = Object.FindObjectOfType<AcornSceneController>();
             animator = GetComponent<Animator>();
             touch = GetComponent<TouchDispatcher>();
-            touch.Touch += new TouchDispatcher.Messager(OnTouch);
+            touch.Touch += OnTouch;
             objContr = GetComponent<ObjectController>();
-            objContr.AnimationEvent += new ObjectController.Messager(OnAnimationEvent);
+            objContr.AnimationEvent += OnAnimationEvent;
             help = FindObjectOfType<Help>();
             // This is the first hint of the scene. OnTouch later replaces it with Eat.
             help.RegisterHelp("Hit", false, false, false);
