@@ -7,8 +7,6 @@ namespace Forestry
 	/// </summary>
 	public class BubleController : MonoBehaviour, IHelp {
 		
-	# region Properties:
-
         // Ссылка на объект родитель для текста помощи
         public Transform context;
 
@@ -19,8 +17,6 @@ namespace Forestry
         private bool hide;
 
         private Help help;
-		# endregion
-	# region Methods:
 
 		// Use this for initialization
 		void Start () {
@@ -75,6 +71,5 @@ namespace Forestry
 				touch.Touch -= OnTouch;
 			}
 		}
-		# endregion
 	}
 }

@@ -7,17 +7,10 @@ namespace Forestry
 	/// </summary>
 	public class HideOnPlay : MonoBehaviour
 	{
-
-	# region Properties:
-		
-		#endregion
-		# region Methods:
-
 		// Use this for initialization
 		void Start () {
 			this.GetComponent<Renderer>().enabled = false;
 		}
-		# endregion
 	}
 
 }

@@ -7,10 +7,7 @@ namespace Forestry
 	/// </summary>
 	public class NightClickObject : MonoBehaviour
 	{
-		# region Properties:
 		private SpriteSwitchEvent sprSwitchEvent;
-		#endregion
-		# region Methods:
 
 		// Use this for initialization
 		void Start () {
@@ -35,7 +32,6 @@ namespace Forestry
 				sprSwitchEvent.Switch -= OnSwitch;
 			}
 		}
-		# endregion
 	}
 
 }
