@@ -10,8 +10,8 @@ namespace Forestry
 		public static bool CurrentAnimation(Animator animator, string nameAnimation, int layer = 0)
 		{
 			bool result = false;
-			AnimatorClipInfo[] cline = animator.GetCurrentAnimatorClipInfo(layer);
-			foreach (AnimatorClipInfo c in cline)
+			AnimatorClipInfo[] clips = animator.GetCurrentAnimatorClipInfo(layer);
+			foreach (AnimatorClipInfo c in clips)
 			{
 				if (c.clip.name == nameAnimation)
 				{

@@ -45,11 +45,11 @@ namespace Forestry
 				/// </summary>
 				private void SendRandomeAnimation(string param)
 				{
-						string[] temp = param.Split(',');
-						float falue = float.Parse(temp[1], System.Globalization.CultureInfo.InvariantCulture);
+						string[] parts = param.Split(',');
+						float falue = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
 		
 						if (UnityEngine.Random.value < falue) {							
-								animator.SetTrigger(temp[0]);
+								animator.SetTrigger(parts[0]);
 						}
 				}
 

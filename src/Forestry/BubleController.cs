@@ -37,8 +37,8 @@ namespace Forestry
         // Создаём контекст помощи
         public void Show(GameObject _context)
         {
-            GameObject _temp = Instantiate(_context, context.position, context.rotation) as GameObject;
-            _temp.transform.parent = context;
+            GameObject content = Instantiate(_context, context.position, context.rotation) as GameObject;
+            content.transform.parent = context;
         }
 
         // Hide с аниацией (которая потом уничтожает объект)

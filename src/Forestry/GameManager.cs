@@ -39,7 +39,7 @@ namespace Forestry
 
 		void Initialization(Telravo.Task task)
 		{
-			Animal animal1 = new Animal()
+			Animal bear = new Animal()
 			{
 				animalName = "Bear",
 				levels = new List<string>()
@@ -50,7 +50,7 @@ namespace Forestry
 					"den"
 				}
 			},
-				animal2 = new Animal()
+				hedgehog = new Animal()
 				{
 					animalName = "Hedgehog",
 					levels = new List<string>()
@@ -59,7 +59,7 @@ namespace Forestry
 					"HedgehogDen"
 				}
 				},
-				animal3 = new Animal()
+				squirrel = new Animal()
 				{
 					animalName = "SquirrelBig",
 					levels = new List<string>()
@@ -69,7 +69,7 @@ namespace Forestry
 					"hollow"
 				}
 				},
-				animal4 = new Animal()
+				beaver = new Animal()
 				{
 					animalName = "Beaver",
 					levels = new List<string>()
@@ -78,7 +78,7 @@ namespace Forestry
 					"barrageDen"
 				}
 				},
-				animal5 = new Animal()
+				boar = new Animal()
 				{
 					animalName = "Boar",
 					levels = new List<string>()
@@ -87,7 +87,7 @@ namespace Forestry
 					"Acorn"
 				}
 				},
-				animal6 = new Animal()
+				moose = new Animal()
 				{
 					animalName = "Moose",
 					levels = new List<string>()
@@ -96,7 +96,7 @@ namespace Forestry
 					"Swamp"
 				}
 				},
-				animal7 = new Animal()
+				hare = new Animal()
 				{
 					animalName = "Hare",
 					levels = new List<string>()
@@ -109,7 +109,7 @@ namespace Forestry
 			// This order is the story order: the first entry is the free animal, LoadNextLevel
 			// walks this list, and the storage assets are built in this order.
 			this.animals = new List<Animal>() {
-				animal1, animal4, animal2, animal3, animal5, animal6, animal7
+				bear, beaver, hedgehog, squirrel, boar, moose, hare
 			};
 
 			LevelUpStorageAssets assets = new LevelUpStorageAssets(animals);
@@ -194,9 +194,9 @@ namespace Forestry
 			}
 		}
 
-		void ShowNoInternetConnectionPrefab(bool obj)
+		void ShowNoInternetConnectionPrefab(bool isConnected)
 		{
-			if (!obj)
+			if (!isConnected)
 			{
 				Instantiate(noInternetConnection);
 			}

@@ -81,9 +81,9 @@ namespace Forestry
 
 		public void GetChildCheck(GuiManagerDelegate del)
 		{
-			ChildCheck currentObj = Instantiate(childCheckPrefab);
-			PrepareGUI(currentObj.gameObject);
-			currentObj.del = del;
+			ChildCheck childCheck = Instantiate(childCheckPrefab);
+			PrepareGUI(childCheck.gameObject);
+			childCheck.del = del;
 		}
 
 		public void GetAboutMenu()

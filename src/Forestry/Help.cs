@@ -23,7 +23,7 @@ namespace Forestry
         private IHelp helpObj;
         private int contextID;
         private bool overTime;
-        private float tempTimeShow;
+        private float defaultTimeShow;
         private bool hide;
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace Forestry
 
         private void Start()
         {
-            tempTimeShow = timeShow;
+            defaultTimeShow = timeShow;
         }
 
         private void Update()
@@ -47,12 +47,12 @@ namespace Forestry
         {
             yield return new WaitForSeconds(timeShow);
             // Restores the default delay after an overtime request.
-            timeShow = tempTimeShow;
-            GameObject tempHelp = Instantiate(helpPrefab, targetTransform.position, targetTransform.rotation) as GameObject;
-            tempHelp.transform.parent = targetTransform;
+            timeShow = defaultTimeShow;
+            GameObject helpBubble = Instantiate(helpPrefab, targetTransform.position, targetTransform.rotation) as GameObject;
+            helpBubble.transform.parent = targetTransform;
             try
             {
-                helpObj = tempHelp.GetComponent(typeof (IHelp)) as IHelp;
+                helpObj = helpBubble.GetComponent(typeof (IHelp)) as IHelp;
                 helpObj.Show(context[contextID].prefab);
                 if (hide)
                 {
@@ -102,7 +102,7 @@ namespace Forestry
                     {
                         Debug.Log(_contextID + " запрещен к созданию");
                     }
-                    timeShow = tempTimeShow;
+                    timeShow = defaultTimeShow;
                     return;    
                 }
             }
@@ -112,23 +112,23 @@ namespace Forestry
             }
 
             // 1000 means not found, and no bubble is made.
-            int temp = 1000;
+            int foundIndex = 1000;
 
             for (int x = 0; x < context.Length; x++)
             {
                 if (context[x].name == _contextID)
                 {
-                    temp = x;
+                    foundIndex = x;
                     break;
                 } 
             }
 
-            if (temp == 1000)
+            if (foundIndex == 1000)
             {
                 Debug.Log("Контекст с именем " + _contextID + " не найден!");
                 return;
             }
-            contextID = temp;
+            contextID = foundIndex;
             // A new hint replaces one still waiting for its delay.
             StopCoroutine("CreatHelp");
             StartCoroutine("CreatHelp");

@@ -110,10 +110,10 @@ namespace Forestry
 
 		IEnumerator LoadLevel()
 		{
-			var deltatime = Time.realtimeSinceStartup;
+			var startTime = Time.realtimeSinceStartup;
 			AsyncOperation async = SceneManager.LoadSceneAsync(levelToLoad);
 			yield return async;
-			Telravo.Console.Log("Level {0} has been loaded. time to load - {1}", levelToLoad, Time.realtimeSinceStartup - deltatime);
+			Telravo.Console.Log("Level {0} has been loaded. time to load - {1}", levelToLoad, Time.realtimeSinceStartup - startTime);
 		}
 		#endregion
 	}

@@ -131,12 +131,12 @@ namespace Forestry
         /// </summary>
         public void PlayRandomeAnimation(string param)
         {
-            string[] two = param.Split(',');
+            string[] parts = param.Split(',');
             if (animator)
             {
-                if (Random.value < float.Parse(two[1], System.Globalization.CultureInfo.InvariantCulture))
+                if (Random.value < float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture))
                 {
-                    animator.SetTrigger(two[0]);
+                    animator.SetTrigger(parts[0]);
                 }
             }
         }
@@ -214,16 +214,16 @@ namespace Forestry
             // первый аргумент всегда Id объекта
             // остальные аргументы передаются в метод Function
             // parse
-            string[] s = args.Split(',');
+            string[] parts = args.Split(',');
             //functionTargets конвертируем в интерфейс и проверяем не вышли ли мы за пределы массива
-            int targetId = int.Parse(s[0]);
+            int targetId = int.Parse(parts[0]);
             // Out-of-range ids are ignored, but the whole array, id included, still goes to
             // Function.
             if (targetId >= 0 && targetId < functionTargets.Length)
             {
                 IFunction temp = (IFunction) functionTargets[targetId];
                 //Запускаем функцию
-                temp.Function(s);
+                temp.Function(parts);
             }
         }
 

@@ -58,26 +58,26 @@ namespace Forestry
             // Each line is Target.Function[+event].Timer, and lines starting with "//" are
             // skipped. A line like "Tree.touch.1,5" touches Tree and waits 1.5 seconds.
             while (reader.Peek() >= 0) {
-                var temp = reader.ReadLine();
-                if (temp.StartsWith("//")) {
+                var line = reader.ReadLine();
+                if (line.StartsWith("//")) {
                     continue;
                 }
-                var sub = temp.Split('.');
+                var sub = line.Split('.');
                 // A short line ends the script here, before sub[1] and sub[2] are read.
                 if (sub.Length < 3)
                 {
-                    DebugHelp("Некорректное содержание строки. (Цель.Функция.Таймер) " + temp);
+                    DebugHelp("Некорректное содержание строки. (Цель.Функция.Таймер) " + line);
                     return;
                 }
                 if (sub[0] == string.Empty)
                 {
-                    DebugHelp("Цель функции не должна быть пустой " + temp);
+                    DebugHelp("Цель функции не должна быть пустой " + line);
                 }
                 string eventParam = string.Empty;
                 var bodySub = sub[1].Split('+');
                 if (bodySub.Length > 2)
                 {
-                    DebugHelp("Подпись события к телу функции некорректна " + temp);
+                    DebugHelp("Подпись события к телу функции некорректна " + line);
                 }
 
                 if (bodySub.Length == 2)
@@ -87,13 +87,13 @@ namespace Forestry
                 }
                 if (sub[1] == string.Empty)
                 {
-                    DebugHelp("Тело функции не должно быть пустым " + temp);
+                    DebugHelp("Тело функции не должно быть пустым " + line);
                 }
                 float timer = 0f;
                 var timerString = sub[2].Split(',');
                 if (timerString.Length > 2)
                 {
-                    DebugHelp("Неправильный формат дробного значения " + temp);
+                    DebugHelp("Неправильный формат дробного значения " + line);
                 }
 
                 string subString;
@@ -115,7 +115,7 @@ namespace Forestry
                 }
                 catch (System.FormatException)
                 {
-                    DebugHelp("Неправельный формат таймера: " + temp);
+                    DebugHelp("Неправельный формат таймера: " + line);
                 }
 
                 GameObject tempTarget = null;
@@ -193,14 +193,14 @@ namespace Forestry
 
         private GameObject FindObjectThisName(string target)
         {
-            GameObject temp = GameObject.Find(target);
+            GameObject found = GameObject.Find(target);
 
-            if (temp == null)
+            if (found == null)
             {
                 DebugHelp("Объект с именем " + target + " не найден на сцене");
             }
 
-            return temp;
+            return found;
         }
 
         private void StartTimer(float timer)

@@ -37,9 +37,9 @@ namespace Forestry
                 {
                     SpriteRenderer[] sprClilds = GetComponentsInChildren<SpriteRenderer>();
 
-                    foreach (SpriteRenderer spr2 in sprClilds)
+                    foreach (SpriteRenderer childRenderer in sprClilds)
                     {
-                        spr2.sortingLayerName = layer == string.Empty ? overrideSortingLayerName : layer;
+                        childRenderer.sortingLayerName = layer == string.Empty ? overrideSortingLayerName : layer;
                     }
                 }
             }
@@ -51,9 +51,9 @@ namespace Forestry
                 {
                     SpriteRenderer[] sprClilds = GetComponentsInChildren<SpriteRenderer>();
 
-                    foreach (SpriteRenderer spr2 in sprClilds)
+                    foreach (SpriteRenderer childRenderer in sprClilds)
                     {
-                        spr2.sortingLayerName = sortingLayer;
+                        childRenderer.sortingLayerName = sortingLayer;
                     }
                 }
             }
