@@ -55,7 +55,7 @@ namespace Forestry
 				time = 0;
 			}
 			// A looping tween never reports finished.
-			return (time >= 1 && !_loop) ? true : false;
+			return time >= 1 && !_loop;
 		}
 
 		Vector3 GetQuadBezierPoint(Vector3 p0, Vector3 p1, Vector3 p2, float t)

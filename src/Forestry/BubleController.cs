@@ -37,7 +37,7 @@ namespace Forestry
         // Создаём контекст помощи
         public void Show(GameObject _context)
         {
-            GameObject content = Instantiate(_context, context.position, context.rotation) as GameObject;
+            GameObject content = Instantiate(_context, context.position, context.rotation);
             content.transform.parent = context;
         }
 

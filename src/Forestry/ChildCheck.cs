@@ -36,9 +36,7 @@ namespace Forestry
 
 						answer = fNumber + lNumber;
 
-						string question = string.Format ("{0}+{1}", fNumber, lNumber);
-						
-						return question;
+						return string.Format ("{0}+{1}", fNumber, lNumber);
 				}
 
 				public void CalkButton (string value)

@@ -82,7 +82,7 @@ namespace Forestry
                 // set.
                 if (particleInstance == null && particleEnd)
                 {
-                    particleInstance = Instantiate(particle, particleTarget == null ? transform.position : particleTarget.position, Quaternion.identity) as ParticleSystem;
+                    particleInstance = Instantiate(particle, particleTarget == null ? transform.position : particleTarget.position, Quaternion.identity);
                 }
                 if (particleEnd && particleInstance != null)
                 {

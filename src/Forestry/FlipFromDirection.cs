@@ -23,8 +23,7 @@ namespace Forestry
             // With lookAt set, the named object must exist when Start runs, or Update throws.
             if (lookAt)
             {
-                GameObject targetTemp = GameObject.Find(lookAtTargetName);
-                target = targetTemp.transform;
+                target = GameObject.Find(lookAtTargetName).transform;
             }
 
             oldPos = transform.position;

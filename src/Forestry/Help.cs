@@ -48,7 +48,7 @@ namespace Forestry
             yield return new WaitForSeconds(timeShow);
             // Restores the default delay after an overtime request.
             timeShow = defaultTimeShow;
-            GameObject helpBubble = Instantiate(helpPrefab, targetTransform.position, targetTransform.rotation) as GameObject;
+            GameObject helpBubble = Instantiate(helpPrefab, targetTransform.position, targetTransform.rotation);
             helpBubble.transform.parent = targetTransform;
             try
             {
@@ -72,9 +72,7 @@ namespace Forestry
         /// </summary>
         public void Delegate(string[] args)
         {
-            bool breakContextBooll = bool.Parse(args[1]);
-            bool overTimeBooll = bool.Parse(args[2]);
-            RegisterHelp(args[0], breakContextBooll, overTimeBooll, true);
+            RegisterHelp(args[0], bool.Parse(args[1]), bool.Parse(args[2]), true);
         }
 
         public delegate void Messager();

@@ -28,9 +28,7 @@ namespace Forestry
 
 		IEnumerator LoadAdditiveGameLevel()
 		{
-			AsyncOperation async =
-				SceneManager.LoadSceneAsync(GlobalSettings.appitive_game_level_name, LoadSceneMode.Additive);
-			yield return async;
+			yield return SceneManager.LoadSceneAsync(GlobalSettings.appitive_game_level_name, LoadSceneMode.Additive);
 			// Prepare waits for the additive scene to finish loading, so the menu and fade only
 			// start once the scene content exists.
 			Prepare();

@@ -111,8 +111,7 @@ namespace Forestry
 		IEnumerator LoadLevel()
 		{
 			var startTime = Time.realtimeSinceStartup;
-			AsyncOperation async = SceneManager.LoadSceneAsync(levelToLoad);
-			yield return async;
+			yield return SceneManager.LoadSceneAsync(levelToLoad);
 			Telravo.Console.Log("Level {0} has been loaded. time to load - {1}", levelToLoad, Time.realtimeSinceStartup - startTime);
 		}
 		#endregion

@@ -153,8 +153,7 @@ namespace Forestry
             // the scene's AudioClipManager.
             if (audioTarget != null)
             {
-                IAudio temp = (IAudio)audioTarget;
-                temp.PlayAudio(name);
+                ((IAudio)audioTarget).PlayAudio(name);
                 return;
             }
             if (audioManager != null)
@@ -167,11 +166,11 @@ namespace Forestry
         public void ShowHideThisAndChild(int show)
         {
             // Any value other than 1 hides the object.
-            GetComponent<Renderer>().enabled = (show == 1) ? true : false;
+            GetComponent<Renderer>().enabled = show == 1;
             SpriteRenderer[] childrens = GetComponentsInChildren<SpriteRenderer>();
             foreach (SpriteRenderer spr in childrens)
             {
-                spr.GetComponent<Renderer>().enabled = (show == 1) ? true : false;
+                spr.GetComponent<Renderer>().enabled = show == 1;
             }
         }
 
@@ -221,9 +220,8 @@ namespace Forestry
             // Function.
             if (targetId >= 0 && targetId < functionTargets.Length)
             {
-                IFunction temp = (IFunction) functionTargets[targetId];
                 //Запускаем функцию
-                temp.Function(parts);
+                ((IFunction) functionTargets[targetId]).Function(parts);
             }
         }
 

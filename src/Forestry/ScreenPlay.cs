@@ -227,9 +227,8 @@ namespace Forestry
                     args.Add(delegateParse[i]);
                 }
                 string[] finArgsString = args.ToArray();
-                Component temp = bot.target.GetComponent(componentName);
-                IBot fin = temp as IBot;
-                fin.Delegate(finArgsString);
+                IBot receiver = bot.target.GetComponent(componentName) as IBot;
+                receiver.Delegate(finArgsString);
                 return;
             }
 

@@ -23,8 +23,7 @@ namespace Forestry
 		{
 			Texture2D tex = Telravo.Singleton<Telravo.ScreenShot>.Instance.screenshot;
 			Camera.main.cullingMask = cameraCullingMask;
-			Sprite sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(.5f, .5f), 100);
-			scrennContent.sprite = sp;
+			scrennContent.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(.5f, .5f), 100);
 			// Height is fixed at 300 and width keeps the texture's aspect; a 1920x1080 shot gives
 			// 1920*300/1080 = 533 by 300, using integer division.
 			scrennContent.rectTransform.sizeDelta = new Vector2((tex.width * 300 / tex.height), 300);
