@@ -22,8 +22,7 @@ namespace Forestry
 		void Start()
 		{
 			StartCoroutine(LoadAdditiveGameLevel());
-			// Passes -1 as the sleep timeout.
-			TimeManager.Instance.SetSleepTimeOut(-1);
+			TimeManager.Instance.SetSleepTimeOut(SleepTimeout.NeverSleep);
 		}
 
 		IEnumerator LoadAdditiveGameLevel()
